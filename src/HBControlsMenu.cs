@@ -1,0 +1,166 @@
+using UnityEngine;
+using System.Collections;
+using tk2dRuntime;
+
+/// <summary>
+/// Controls panel that fades its sprites, text and materials in on enable and out on close.
+/// </summary>
+public class HBControlsMenu : MonoBehaviour 
+{
+	
+	public tk2dSlicedSprite[] slicedSprite_AllSprite;
+
+	public tk2dSprite[] sprite_AllSprite;
+	public tk2dClippedSprite[] clipSprite_AllClipSprite;
+	public EasyFontTextMesh[] text_AllFonts;
+	public MeshRenderer[] material_AllMat;
+	public GameObject object_CloseButton;
+
+	public HBMainScreenController script_mainScreenController;
+
+
+	bool isAndBackbuttonClicked=false;
+
+	public float temp_delay1=0.0f;
+	public float temp_speed1=2.5f;
+
+	void Awake()
+	{
+		// Starts fully transparent so the first frame shows nothing before FadeIn runs.
+		FadeAllAlphaColor(0.0f);
+	}
+
+	void Start () 
+	{
+
+	}
+	
+	void Update () 
+	{
+		if (Input.GetKey (KeyCode.Escape))
+		{
+			// Escape is polled every frame while held; the flag makes it close only once until the
+			// panel is disabled again.
+			if(isAndBackbuttonClicked)
+			{
+				return;
+			}
+			
+			isAndBackbuttonClicked=true;
+			
+			OnClickCloseButton();
+			
+		}
+
+	}
+
+	void OnEnable()
+	{
+		FadeIn();
+
+	}
+
+	void FadeIn()
+	{
+		Hashtable cloudMoveInHash = new Hashtable();
+		cloudMoveInHash["from"] = 0;
+		cloudMoveInHash["to"] = 1;
+		cloudMoveInHash["speed"] = 2.5;
+		// iTween calls FadeAllAlphaColor with each value from 0 to 1.
+		cloudMoveInHash["onupdate"] = "FadeAllAlphaColor";
+		cloudMoveInHash["onupdatetarget"] = gameObject;
+		
+		
+		iTween.ValueTo(gameObject, cloudMoveInHash);
+	}
+	
+	void FadeOut()
+	{
+		Hashtable cloudMoveInHash = new Hashtable();
+		cloudMoveInHash["from"] = 1;
+		cloudMoveInHash["to"] = 0;
+		cloudMoveInHash["speed"] = 2.5;
+		cloudMoveInHash["onupdate"] = "FadeAllAlphaColor";
+		cloudMoveInHash["onupdatetarget"] = gameObject;
+		
+		
+		iTween.ValueTo(gameObject, cloudMoveInHash);
+	}
+
+	void FadeAllAlphaColor(float _value)
+	{
+		if (sprite_AllSprite.Length > 0)
+		{
+			foreach (tk2dSprite _temp1 in sprite_AllSprite)
+			{
+				if(_temp1)
+				{
+					_temp1.SetSpriteColorAlpha(_value);
+				}
+				
+			}
+		}
+		
+		if (clipSprite_AllClipSprite.Length > 0)
+		{
+			foreach (tk2dClippedSprite _temp1 in clipSprite_AllClipSprite)
+			{
+				if(_temp1)
+				{
+				_temp1.SetClipSpriteColorAlpha(_value);
+				}
+			}
+		}
+		
+		if (text_AllFonts.Length > 0)
+		{
+			foreach (EasyFontTextMesh _temp1 in text_AllFonts)
+			{
+				// Unlike sprites, text, material and sliced-sprite entries are not null-checked,
+				// so an empty slot throws.
+				_temp1.SetEasyFontColorAlpha(_value);
+				if(_temp1.EnableOutline)
+				{
+					_temp1.SetEasyFontOutlineColorAlpha(_value);
+				}
+			}
+			
+		}
+		if (material_AllMat.Length > 0)
+		{
+			foreach (MeshRenderer _temp1 in material_AllMat)
+			{
+				_temp1.material.SetMaterialColorAlpha(_value);
+			}
+		}
+		
+		
+		if (slicedSprite_AllSprite.Length > 0)
+		{
+			foreach (tk2dSlicedSprite _temp1 in slicedSprite_AllSprite)
+			{
+				_temp1.SetSlicedSpriteColorAlpha(_value);
+			}
+		}
+		
+
+	}
+
+	public void OnClickCloseButton()
+	{	
+		if(script_mainScreenController)
+		{
+			script_mainScreenController.OnClickCloseButton();
+		}
+		
+		FadeOut();
+	}
+
+	void OnDisable()
+	{
+		// Stops any running fade and re-arms the back key for the next time the panel opens.
+		iTween.Stop(gameObject);
+
+		isAndBackbuttonClicked=false;
+	}
+}
