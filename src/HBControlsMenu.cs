@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections;
-using tk2dRuntime;
 
 /// <summary>
 /// Controls panel that fades its sprites, text and materials in on enable and out on close.

@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections;
 using System;
-using PathologicalGames;
 using System.Collections.Generic;
 
 ///<summary>

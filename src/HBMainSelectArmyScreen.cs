@@ -20,6 +20,7 @@ public class HBMainSelectArmyScreen : MonoBehaviour {
 	private int countCallbackStart;
 	private int countCallback;
 	private bool isBackButtonClicked;
+	private int currentCharacter;
 	void Awake() {
 		// The screen is reset on Awake, OnEnable and OnDisable. It always starts hidden, with
 		// character and back colliders off until the fade-in finishes.
@@ -114,6 +115,15 @@ public class HBMainSelectArmyScreen : MonoBehaviour {
 			iTween.ValueTo(characterNameArray[3].gameObject,fadeParms);
 			break;
 		}
+	}
+
+	/// <summary>
+	/// Called by HBSwipeDetect: steps the chosen army forward (true) or back through
+	/// characterArray, wrapping round, and fades in that army's name.
+	/// </summary>
+	public void ChangeCharacter(bool _isNext) {
+		currentCharacter = (currentCharacter + (_isNext ? 1 : characterArray.Length - 1)) % characterArray.Length;
+		CharacterNameFadeIn(characterArray[currentCharacter].name.ToLower());
 	}
 
 	/// <summary>

@@ -181,7 +181,7 @@ public class HBPlayerIndicator : MonoBehaviour {
             // strike value.
             UseSpecialAttack();
             if(specialattack_CanStartTimeCount) {
-                if(gameplayUiClass.specialAttackType == HBGameplayUIController.SpecialAttackType.ArrowAttack) {
+                if(gameplayUiClass.specialAttackType == HBGameplayUIController.SpecialAttackType.ArrowStrikeAttack) {
                     Debug.Log("Do specail attack.....___>>>> " + arrowstrikeProgressValue);
                     SpecialAttackComplete();
                 } else {

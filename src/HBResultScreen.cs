@@ -1,7 +1,6 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using Pathfinding.Serialization.JsonFx;
 using UnityEngine;
 using Input = UnityEngine.Input;
 using KeyCode = UnityEngine.KeyCode;

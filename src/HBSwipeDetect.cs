@@ -8,7 +8,7 @@ public class HBSwipeDetect : MonoBehaviour
 	/// </summary>
 	public Rect swipeReservedArea = new Rect(300f, 50f, 200f, 135f);
 
-	public HBMainScreenSelectArmy script_selectArmy;
+	public HBMainSelectArmyScreen script_selectArmy;
 
 	public Camera touchCamera;
 
@@ -22,7 +22,7 @@ public class HBSwipeDetect : MonoBehaviour
 	{
 		if (!this.script_selectArmy)
 		{
-			this.script_selectArmy = base.GetComponent<HBMainScreenSelectArmy>();
+			this.script_selectArmy = base.GetComponent<HBMainSelectArmyScreen>();
 		}
 		// Auto-select is turned off, so pick fields depend on EasyTouch's own settings.
 		EasyTouch.SetEnableAutoSelect(false);

@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public class HBCheckPoint : MonoBehaviour
+{
+	// Centre of the place where enemies wait at this checkpoint.
+	public Transform aiWaitingPointCenter;
+}

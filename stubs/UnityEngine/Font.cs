@@ -1,0 +1,7 @@
+// Stand-in for Unity's Font (UnityEngine): a font asset.
+namespace UnityEngine
+{
+	public class Font : Object
+	{
+	}
+}

@@ -1,0 +1,7 @@
+// Stand-in for Unity's TrailRenderer (UnityEngine).
+namespace UnityEngine
+{
+	public class TrailRenderer : Renderer
+	{
+	}
+}

@@ -1,0 +1,4 @@
+// Stand-in for 2D Toolkit's tk2dSlicedSprite (colour only).
+public class tk2dSlicedSprite : tk2dBaseSprite
+{
+}
