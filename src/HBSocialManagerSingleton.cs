@@ -339,12 +339,12 @@ public class HBSocialManagerSingleton : Singleton<HBSocialManagerSingleton>
 			}
 			else 
 			{
-				Singleton<HBMonoDevelopSingleton>.Instance.GetTopTenLeaderboardScoreDetailsCallback(null,true);
+				Singleton<HBMonoDevelopSingleton>.Instance.GetTopTenLeaderboardScoreDetailsCallback(null,false);
 			}
 		}
 		else 
 		{
-			Singleton<HBMonoDevelopSingleton>.Instance.GetTopTenLeaderboardScoreDetailsCallback(null,true);
+			Singleton<HBMonoDevelopSingleton>.Instance.GetTopTenLeaderboardScoreDetailsCallback(null,false);
 		}
 	}
 	
