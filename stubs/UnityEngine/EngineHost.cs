@@ -94,6 +94,8 @@ namespace UnityEngine
 
 		public static void Reset()
 		{
+			// The scene is torn down as the player does on quitting: OnDisable and OnDestroy run first.
+			foreach (GameObject g in scene.ToArray()) if (!g.destroyed && g.transform.parent == null) DestroyNow(g);
 			var all = new List<GameObject>(scene);
 			foreach (GameObject p in prefabs.Values) all.AddRange(Tree(p));
 			foreach (GameObject g in all)
