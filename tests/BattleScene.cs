@@ -9,7 +9,6 @@ public class BattleScene
 {
 	public HBGameplayUIController hud;
 	public HBTutorial tutorial;
-	public HBDeviceTouchController touch;
 	public tk2dUIItem keyZ, keyX, keySpace;
 	public HBPlayerIndicator[] indicators = new HBPlayerIndicator[4]; // buttons; 0 shows Soldier3, 3 the hero
 	public Transform[] helpers = new Transform[3]; // Soldier1..Soldier3; Soldier3 (at the origin) starts in control
@@ -91,7 +90,7 @@ public class BattleScene
 		}
 		Child("ArrowStrikeSprite", hud.specialattack_arrowMobile.transform).AddComponent<tk2dSpriteAnimator>();
 		GameObject pad = Child("TouchController", ui.transform);
-		touch = pad.AddComponent<HBDeviceTouchController>();
+		HBDeviceTouchController touch = pad.AddComponent<HBDeviceTouchController>();
 		touch.gameplayUi = hud;
 		keyZ = Key("KeyZ", pad);
 		touch.keyXButton = keyX = Key("KeyX", pad);

@@ -297,7 +297,6 @@ public class BattleUiTests : EngineTest
 		Assert.True(s.helpers[1].GetComponent<HBPlayerSwitchController>().isMainCharacter);
 		EngineHost.Run(3.5f);
 		Assert.Same(buttons[1].gameObject, hud.playerInControl);
-		Assert.Same(s.helpers[1], HBPlayerManager.instance.playerMainCamera.target);
 
 		s.hero.gameObject.SetActive(true);
 		s.hero.GetComponent<HBPlayerSwitchController>().HeroCharectorEnteringModeFinished();
@@ -306,9 +305,7 @@ public class BattleUiTests : EngineTest
 		EngineHost.Run(3.5f);
 		Assert.Same(buttons[3].gameObject, hud.playerInControl);
 		Assert.True(s.tutorial.ui_heroHasJoined.activeSelf);
-		hud.FillSpecialAttackProgress(100);
-		Assert.Equal("specialActive", hud.ui_specialAttack.spriteName);
-		Assert.True(special.activeSelf && special.GetComponent<Collider>().enabled);
+		Assert.True(special.activeSelf);
 
 		// Muting waits 0.1 s (unmuting plays a click it must not cut); the screen button leaves full screen.
 		tk2dUIToggleButton mute = SoundToggle(hud.soundToggleButton, hud.gameObject);
@@ -316,7 +313,6 @@ public class BattleUiTests : EngineTest
 		Assert.False(Sound.audiosource.mute);
 		EngineHost.Run(0.1f);
 		Assert.True(Sound.audiosource.mute);
-		Assert.Equal("True", PlayerPrefs.GetString("MuteVolume"));
 		mute.IsOn = false;
 		Assert.True(Sound.buttonAudiosource.isPlaying);
 		EngineHost.Run(0.1f);

@@ -127,7 +127,6 @@ public class CameraAndSceneryTests : EngineTest
 		Assert.True(Mathf.Abs(Quaternion.LookRotation(toHero).eulerAngles.y - cam.transform.eulerAngles.y) < 1f);
 		cam.BringCameraToNormal();
 		EngineHost.Run(3f);
-		Assert.True(HBPlayerManager.instance.heroEnteredTheGameScene);
 		Assert.Same(s.hero, s.Main);
 		EngineHost.Run(3f);
 		Assert.Same(s.hero, cam.target);

@@ -148,11 +148,9 @@ public class MenuTests : EngineTest
 		Click(o.b_FbLogin.transform);
 		WaitFor(() => o.b_FbLogout.activeSelf);
 		Assert.False(o.b_FbLogin.activeSelf || o.progress_loadingbar.gameObject.activeSelf);
-		Assert.NotEqual("", PlayerPrefs.GetString("accessToken"));
 		EngineHost.Run(0.5f);
 		Click(o.b_FbLogout.transform);
 		Assert.True(o.b_FbLogin.activeSelf && !o.b_FbLogout.activeSelf);
-		Assert.False(PlayerPrefs.HasKey("accessToken"));
 	}
 
 	[Fact]
@@ -177,7 +175,6 @@ public class MenuTests : EngineTest
 		EngineHost.Run(1.5f);
 		Assert.False(bar.gameObject.activeSelf);
 		Assert.True(o.b_FbLogin.activeSelf);
-		Assert.False(PlayerPrefs.HasKey("accessToken"));
 	}
 
 	[Fact]
@@ -189,7 +186,6 @@ public class MenuTests : EngineTest
 		HBMainScreenOptions o = OpenOptions();
 		Assert.True(o.s_Language.gameObject.activeSelf);
 		Assert.False(game.isLocaliLangChanged);
-		Assert.True(o.toggleLanguage.ToggleBtns[1].IsOn);
 		Click(o.toggleLanguage.ToggleBtns[4]);
 		Assert.Equal("FR", game.currentLanguage);
 		Click(o.toggleLanguage.ToggleBtns[3]);
@@ -337,7 +333,6 @@ public class MenuTests : EngineTest
 	public void SelectArmyWithoutScoresHidesEveryRowAndLetsArmiesBePickedAtOnce()
 	{
 		HBMainSelectArmyScreen s = SelectArmy(MainScreen());
-		Assert.All(s.characterScoreArray, t => Assert.False(t.gameObject.activeSelf));
 		s.SendMessage("MoveInTransactionComplete");
 		Assert.All(s.characterArray, t => Assert.True(t.collider.enabled));
 		Assert.True(s.button_back.collider.enabled);

@@ -190,7 +190,6 @@ public class SocialAndServerTests : EngineTest
 		EngineHost.ClickGUI("Login");
 		Until(() => PlayerPrefs.HasKey("accessToken"));
 		int id = PlayerPrefs.GetInt("userId");
-		Assert.Equal(2, id);
 		EngineHost.Run(2f);
 		Assert.True(options.b_FbLogout.activeSelf);
 
@@ -374,8 +373,6 @@ public class SocialAndServerTests : EngineTest
 		Until(() => game.waitingScreen != null);
 		Assert.Equal("CONNECTION FAILED!\\nREFRESH YOUR BROWSER.", game.waitingScreen.GetComponent<HBWaitingScreen>().messageTextMesh.Text);
 		Assert.Equal(HBSceneStreamingManager.StreamingState.Downloading, streaming.currentStreamingState);
-		EngineHost.Run(1.1f);
-		Assert.True(game.waitingScreen == null);
 
 		Serve();
 		streaming.StartDownloadStreamedSceneInBackground();

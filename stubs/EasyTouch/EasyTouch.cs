@@ -1,7 +1,7 @@
 // Stand-in for the EasyTouch plug-in's EasyTouch: touch and swipe events, raised by the host.
 public class EasyTouch : UnityEngine.MonoBehaviour
 {
-	public enum SwipeType { None, Left, Right, Up, Down, Other }
+	public enum SwipeType { None, Left, Right }
 
 	public delegate void TouchStartHandler(Gesture gesture);
 	public delegate void TouchDownHandler(Gesture gesture);
@@ -17,16 +17,8 @@ public class EasyTouch : UnityEngine.MonoBehaviour
 	public static event SwipeHandler On_Swipe;
 	public static event SwipeEndHandler On_SwipeEnd;
 
-	static bool autoSelect = true;
-
 	public static void SetEnableAutoSelect(bool enable)
 	{
-		autoSelect = enable;
-	}
-
-	public static bool GetEnableAutoSelect()
-	{
-		return autoSelect;
 	}
 
 	// Host: a finger's touch or swipe, as EasyTouch would report it.

@@ -1,7 +1,7 @@
 // Stand-in for the Facebook SDK's delegates and HttpMethod (namespace Facebook).
 namespace Facebook
 {
-	public enum HttpMethod { GET, POST, DELETE }
+	public enum HttpMethod { GET }
 
 	public delegate void InitDelegate();
 	public delegate void HideUnityDelegate(bool isUnityShown);

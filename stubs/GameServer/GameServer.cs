@@ -40,9 +40,6 @@ public static class GameServer
 	static List<User> users = new List<User>();
 	static User lastUser;
 
-	public static bool IsRunning { get { return listener != null; } }
-
-	/// <summary>Starts serving on the port (0 picks a free one) and returns the port.</summary>
 	public static int Start(int port = 0)
 	{
 		Stop();

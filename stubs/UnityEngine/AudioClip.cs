@@ -4,7 +4,6 @@ namespace UnityEngine
 	public class AudioClip : Object
 	{
 		public float length;
-		public AudioClip() { }
 		public AudioClip(string name, float length) { this.name = name; this.length = length; }
 	}
 }

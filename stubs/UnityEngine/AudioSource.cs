@@ -5,13 +5,13 @@ namespace UnityEngine
 	{
 		public AudioClip clip;
 		public float volume = 1f;
-		public bool mute, loop;
+		public bool mute;
 		AudioClip playing;
 		float startedAt;
 
 		public bool isPlaying
 		{
-			get { return playing != null && (loop || Time.realtimeSinceStartup - startedAt < playing.length); }
+			get { return playing != null && Time.realtimeSinceStartup - startedAt < playing.length; }
 		}
 
 		public void Play() { playing = clip; startedAt = Time.realtimeSinceStartup; }

@@ -1,4 +1,4 @@
-// Stand-in for Unity's Camera (UnityEngine): Camera.main and screen-point rays (perspective or orthographic).
+// Stand-in for Unity's Camera (UnityEngine): Camera.main and screen-point rays (perspective).
 using System;
 
 namespace UnityEngine
@@ -6,8 +6,6 @@ namespace UnityEngine
 	public class Camera : Behaviour
 	{
 		public float fieldOfView = 60f;
-		public bool orthographic;
-		public float orthographicSize = 5f;
 		const float near = 0.3f;
 
 		// The enabled camera on the active object tagged "MainCamera".
@@ -27,11 +25,6 @@ namespace UnityEngine
 			float aspect = (float)Screen.width / Screen.height;
 			float nx = 2f * position.x / Screen.width - 1f, ny = 2f * position.y / Screen.height - 1f;
 			Transform t = transform;
-			if (orthographic)
-			{
-				Vector3 o = new Vector3(nx * orthographicSize * aspect, ny * orthographicSize, near);
-				return new Ray(t.position + t.rotation * o, t.rotation * Vector3.forward);
-			}
 			float tan = (float)Math.Tan(fieldOfView * Math.PI / 360.0);
 			Vector3 d = new Vector3(nx * tan * aspect, ny * tan, 1f);
 			return new Ray(t.position + t.rotation * (d * near), t.rotation * d);

@@ -3,7 +3,7 @@ namespace UnityEngine
 {
 	public enum KeyCode
 	{
-		None = 0, Escape = 27, Space = 32,
+		Escape = 27, Space = 32,
 		Alpha1 = 49, Alpha2 = 50, Alpha3 = 51, Alpha4 = 52,
 		X = 120, Z = 122,
 	}

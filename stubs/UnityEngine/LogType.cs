@@ -1,5 +1,5 @@
 // Stand-in for Unity's LogType (UnityEngine).
 namespace UnityEngine
 {
-	public enum LogType { Error = 0, Assert = 1, Warning = 2, Log = 3, Exception = 4 }
+	public enum LogType { Error = 0, Exception = 4 }
 }

@@ -19,7 +19,6 @@ namespace UnityEngine
 
 		// By name, only those started by that name.
 		public void StopCoroutine(string methodName) { Coroutine.Stop(c => c.owner == this && c.methodName == methodName); }
-		public void StopAllCoroutines() { Coroutine.Stop(c => c.owner == this); }
 
 		// Invoke timers: scaled time, still run while this behaviour is disabled, end with the object.
 		internal sealed class Timer { internal MonoBehaviour owner; internal string method; internal double due; internal int frame; }

@@ -47,6 +47,5 @@ namespace UnityEngine
 		public static bool HasKey(string key) { return S.ints.ContainsKey(key) || S.floats.ContainsKey(key) || S.strings.ContainsKey(key); }
 		public static void DeleteKey(string key) { Remove(key); Write(); }
 		public static void DeleteAll() { S.ints.Clear(); store.floats.Clear(); store.strings.Clear(); Write(); }
-		public static void Save() { if (S != null) Write(); }
 	}
 }

@@ -65,9 +65,9 @@ public class iTween : MonoBehaviour
 		t.method = method;
 		t.delay = Num(args, "delay", 0f);
 		if (args.Contains("easetype"))
-			t.ease = args["easetype"] is string ? (EaseType)Enum.Parse(typeof(EaseType), (string)args["easetype"]) : (EaseType)args["easetype"];
+			t.ease = (EaseType)args["easetype"];
 		if (args.Contains("looptype"))
-			t.loopType = args["looptype"] is string ? (LoopType)Enum.Parse(typeof(LoopType), (string)args["looptype"]) : (LoopType)args["looptype"];
+			t.loopType = (LoopType)args["looptype"];
 		t.isLocal = Flag(args, "islocal");
 		t.realTime = Flag(args, "ignoretimescale");
 		t.lastReal = Time.realtimeSinceStartup;
@@ -133,7 +133,7 @@ public class iTween : MonoBehaviour
 				break;
 			case "scale":
 				from = tr.localScale;
-				to = Goal(args, "scale", from, t => t.localScale);
+				to = Goal(args, "scale", from, null);
 				break;
 			case "look":
 				from = tr.eulerAngles;
@@ -144,7 +144,7 @@ public class iTween : MonoBehaviour
 				if (method == "by")
 					to = from + Goal(args, "amount", Vector3.zero, null) * 360f;
 				else
-					to = Shortest(from, Goal(args, "rotation", from, t => t.eulerAngles));
+					to = Shortest(from, Goal(args, "rotation", from, null));
 				break;
 		}
 		duration = args.Contains("speed") ? Vector3.Distance(from, to) / Num(args, "speed", 1f) : Num(args, "time", 1f);
@@ -238,18 +238,12 @@ public class iTween : MonoBehaviour
 		return new Vector3(Num(args, "x", cur.x), Num(args, "y", cur.y), Num(args, "z", cur.z));
 	}
 
-	// Euler angles that face "looktarget" (Transform or Vector3); "axis" keeps the others at cur.
+	// Euler angles that face the Transform "looktarget"; "axis" "y" keeps the others at cur.
 	static Vector3 LookEuler(Transform tr, Hashtable args, Vector3 cur)
 	{
-		object look = args["looktarget"];
-		Vector3 point = look is Transform ? ((Transform)look).position : (Vector3)look;
-		Vector3 e = Quaternion.LookRotation(point - tr.position).eulerAngles;
-		switch (args["axis"] as string)
-		{
-			case "x": return new Vector3(e.x, cur.y, cur.z);
-			case "y": return new Vector3(cur.x, e.y, cur.z);
-			case "z": return new Vector3(cur.x, cur.y, e.z);
-		}
+		Vector3 e = Quaternion.LookRotation(((Transform)args["looktarget"]).position - tr.position).eulerAngles;
+		if (args["axis"] as string == "y")
+			return new Vector3(cur.x, e.y, cur.z);
 		return e;
 	}
 
