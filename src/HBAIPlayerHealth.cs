@@ -2,7 +2,8 @@ using UnityEngine;
 
 /// <summary>
 /// An enemy's health. Each hit counts for the HUD's combo and the score; at 0 the enemy leaves the
-/// active enemy group and this component is disabled, so swords stop damaging it.
+/// active enemy group and this component is disabled, so swords stop damaging it. The last enemy
+/// to fall wins the battle.
 /// </summary>
 public class HBAIPlayerHealth : MonoBehaviour
 {
@@ -11,6 +12,11 @@ public class HBAIPlayerHealth : MonoBehaviour
 
 	public void GotHit(Transform attacker)
 	{
+		// Sword hits on a living enemy fill the special meter of the fighter in control.
+		if (totalHealth > 0f)
+		{
+			HBBattleManager.instance.gameplayUiController.FillSpecialAttackProgress(HBBattleManager.instance.specialAttackFillPerHit);
+		}
 		TakeDamage(damagePerHit, HBScoreManager.ScoreType.EnemyHit);
 	}
 
@@ -35,6 +41,10 @@ public class HBAIPlayerHealth : MonoBehaviour
 			HBScoreManager.instance.ManageScore(HBScoreManager.ScoreType.EnemyKilled);
 			transform.parent = null;
 			enabled = false;
+			if (HBEnemyManager.instance.GetActiveEnemyGroup().childCount == 0)
+			{
+				HBBattleManager.instance.BattleOver(true);
+			}
 		}
 	}
 }

@@ -11,6 +11,8 @@ public class HBBattleManager : MonoBehaviour
 	public Transform arrowIndicator;
 
 	public float slowMotionTimeScale = 0.15f;
+	// Share of the special meter (0 to 100) that one sword hit on an enemy fills.
+	public int specialAttackFillPerHit = 10;
 	private bool specialAttackSlowMotion;
 
 	/// <summary>
@@ -33,5 +35,23 @@ public class HBBattleManager : MonoBehaviour
 	void Awake()
 	{
 		instance = this;
+		// A new or restarted battle starts in play.
+		Singleton<HBMonoDevelopSingleton>.Instance.isGameOver = false;
+		Singleton<HBMonoDevelopSingleton>.Instance.isVictory = false;
+	}
+
+	/// <summary>
+	/// Ends the battle once: won when the last enemy falls, lost when the user-controlled fighter
+	/// is killed. Control freezes and the HUD's GameOver takes over.
+	/// </summary>
+	public void BattleOver(bool _isWon)
+	{
+		if (Singleton<HBMonoDevelopSingleton>.Instance.isGameOver)
+		{
+			return;
+		}
+		Singleton<HBMonoDevelopSingleton>.Instance.isGameOver = true;
+		Singleton<HBMonoDevelopSingleton>.Instance.isVictory = _isWon;
+		gameplayUiController.GameOver(_isWon);
 	}
 }

@@ -4,7 +4,7 @@ using UnityEngine;
 /// A fighter's health (player or helper). Hits go through the fighter's controller: ignored while
 /// it ignores hits, pushed back on a block from the front, struck through a block from behind.
 /// currentMarker is the recovery marker: a fighter out of the player's control recovers health up
-/// to it.
+/// to it. The death of the fighter in control loses the battle.
 /// </summary>
 public class HBGenericPlayerHealth : MonoBehaviour
 {
@@ -74,6 +74,10 @@ public class HBGenericPlayerHealth : MonoBehaviour
 					playerController.DeathOnBlock();
 				}
 				playerController.isGotKilled = true;
+				if (transform == HBPlayerManager.instance.mainPlayerCharecter)
+				{
+					HBBattleManager.instance.BattleOver(false);
+				}
 			}
 		}
 	}

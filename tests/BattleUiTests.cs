@@ -138,7 +138,7 @@ public class BattleUiTests : EngineTest
 		Assert.True(done());
 	}
 
-	// Four fighters of 250 health; the battle's end stops the clock (isGameOver) and calls GameOver(true).
+	// Four fighters of 250 health; the battle won stops the clock (isGameOver) and calls GameOver(true).
 	void Victory(params float[] health)
 	{
 		Transform[] fighters = { s.helpers[0], s.helpers[1], s.helpers[2], s.hero };
@@ -149,8 +149,7 @@ public class BattleUiTests : EngineTest
 			h.totalHealth = health[i];
 		}
 		HBScoreManager.instance.totalTimePlayed = 241.6f;
-		Game.isGameOver = true;
-		hud.GameOver(true);
+		HBBattleManager.instance.BattleOver(true);
 		EngineHost.Step(1f / 60f);
 		Assert.True(hud.uI_BattleWon.activeSelf);
 		EngineHost.Run(0.35f); // 40% of the 1 s victory clip

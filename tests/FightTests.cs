@@ -255,6 +255,42 @@ public class FightTests : EngineTest
 	}
 
 	[Fact]
+	public void SwordHitsFillTheMeter_TheLastEnemyFallingWins_TheMainFightersDeathLoses()
+	{
+		BattleScene s = BattleScene.Load();
+		s.HeroJoins();
+		Transform me = s.Main;
+		Transform a = s.AddEnemy(me.position + me.forward * 1.2f), b = s.AddEnemy(me.position + me.forward * 0.9f);
+		b.GetComponent<HBAIPlayerHealth>().totalHealth = 25f;
+		Step();
+		me.SendMessage("SwordSwing", 1);
+		Step();
+		me.SendMessage("SwordSwing", 0);
+		Step();
+		// The hero's meter: a tenth a hit.
+		Assert.Equal(0.2f, s.indicators[3].specialAttackBar.Value, 3);
+		Assert.False(Singleton<HBMonoDevelopSingleton>.Instance.isGameOver);
+		a.GetComponent<HBAIPlayerHealth>().totalHealth = 25f;
+		me.SendMessage("SwordSwing", 1);
+		Step();
+		Assert.True(Singleton<HBMonoDevelopSingleton>.Instance.isGameOver && Singleton<HBMonoDevelopSingleton>.Instance.isVictory);
+		Assert.True(s.hud.uI_BattleWon.activeSelf);
+
+		// A new battle starts in play; the fighter in control falling loses it.
+		EngineHost.Reset();
+		s = BattleScene.Load();
+		s.Main.GetComponent<HBGenericPlayerHealth>().totalHealth = 5f;
+		Collider blade = Blade(s.AddEnemy(new Vector3(0f, 0f, 1.5f), true));
+		Step();
+		Assert.False(Singleton<HBMonoDevelopSingleton>.Instance.isGameOver);
+		Swing(blade);
+		Assert.True(Singleton<HBMonoDevelopSingleton>.Instance.isGameOver);
+		Assert.False(Singleton<HBMonoDevelopSingleton>.Instance.isVictory);
+		EngineHost.Run(1.6f);
+		Assert.True(s.hud.uI_BattleLost.activeSelf);
+	}
+
+	[Fact]
 	public void BladeOnBladeSparks_EnemyBladesHurtPlayersAndHelpers_PlayerBladesSpareThem()
 	{
 		BattleScene s = BattleScene.Load();
