@@ -14,7 +14,7 @@ public class HBMainScreenTitle : MonoBehaviour {
 		// loaded.
 		if (CheckContainedTitle(Singleton<HBMonoDevelopSingleton>.Instance.currentLanguage)) {
 			
-			LoadBytesImages (bytesPath + Singleton<HBMonoDevelopSingleton>.Instance.currentLanguage +filenameSub);
+			LoadBytesImages (bytesPath + Singleton<HBMonoDevelopSingleton>.Instance.currentLanguage.ToUpper() +filenameSub);
 		}
 		else {
 			LoadBytesImages (bytesPath + "EN" +filenameSub);
@@ -35,7 +35,6 @@ public class HBMainScreenTitle : MonoBehaviour {
 	bool CheckContainedTitle(string loca) {
 		
 		bool loaded = false;
-		// The match ignores case, but the load path keeps the code's original casing.
 		switch (loca.ToUpper()) {
 		case "EN":
 			loaded = true;

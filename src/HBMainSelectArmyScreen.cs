@@ -123,6 +123,10 @@ public class HBMainSelectArmyScreen : MonoBehaviour {
 	/// </summary>
 	public void ChangeCharacter(bool _isNext) {
 		currentCharacter = (currentCharacter + (_isNext ? 1 : characterArray.Length - 1)) % characterArray.Length;
+		foreach(Transform t in characterNameArray) {
+			iTween.Stop(t.gameObject);
+			t.GetComponent<HBFadeControl>().FadeAllAlphaColor(0);
+		}
 		CharacterNameFadeIn(characterArray[currentCharacter].name.ToLower());
 	}
 

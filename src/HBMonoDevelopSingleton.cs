@@ -128,9 +128,13 @@ public class HBMonoDevelopSingleton : Singleton<HBMonoDevelopSingleton>
 		{
 			Singleton<HBMonoDevelopSingleton>.Instance.soundVolume=1f;
 		}
+		if(PlayerPrefs.HasKey("MuteVolume"))
+		{
+			SoundSettingMute(PlayerPrefs.GetString("MuteVolume")=="True");
+		}
 
-		// Other code can check this flag to learn that musicVolume and soundVolume now hold their
-		// real values.
+		// Other code can check this flag to learn that musicVolume, soundVolume and muteVolume now
+		// hold their real values.
 		doneVolumeSetting=true;
 
 	}
@@ -720,7 +724,7 @@ public class HBMonoDevelopSingleton : Singleton<HBMonoDevelopSingleton>
 			else
 			{
 				HBBattleCompleteLeaderboard ScoreScr=temp.GetComponent<HBResultScreen>().object_Leaderboard.GetComponent<HBBattleCompleteLeaderboard>();
-				ScoreScr.progress_loadingbar.DecreaseProgressBar(HBTagManager.NetworkMessage.serverError,"ErrorInConnection",ScoreScr.gameObject);
+				ScoreScr.NetworkError();
 			}
 		}
 	}

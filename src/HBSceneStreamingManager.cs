@@ -103,13 +103,12 @@ public class HBSceneStreamingManager : MonoBehaviour
 			yield return null;
 		}
 		
-		// On failure the state stays at Downloading. The message includes an escaped "\n" that is
-		// passed through as literal text.
+		// On failure the state stays at Downloading.
 		if (stream.error != null)
 		{
 			Debug.LogError(stream.error);
 			streamingError += stream.error;
-			Singleton<HBMonoDevelopSingleton>.Instance.WaitingScreenActivate(true,"CONNECTION FAILED!\\nREFRESH YOUR BROWSER.",1f);
+			Singleton<HBMonoDevelopSingleton>.Instance.WaitingScreenActivate(true,"CONNECTION FAILED!\nREFRESH YOUR BROWSER.",1f);
 			yield break;
 		}
 		
@@ -129,8 +128,7 @@ public class HBSceneStreamingManager : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Passes the bundle file name, such as "DwarfLevel.unity3d", to LoadLevelAsync as if it were a
-	/// scene name.
+	/// Loads the streamed level named as the scene type, such as "DwarfLevel".
 	/// </summary>
 	public void LoadScene(SceneTypes sceneType)
 	{
@@ -155,7 +153,7 @@ public class HBSceneStreamingManager : MonoBehaviour
 			break;
 
 		}
-		StartCoroutine(AsyncLoadStreamedScene(URL));
+		StartCoroutine(AsyncLoadStreamedScene(sceneType.ToString()));
 	}
 	IEnumerator AsyncLoadStreamedScene(string sceneName)
 	{

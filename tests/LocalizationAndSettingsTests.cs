@@ -187,7 +187,7 @@ public class LocalizationAndSettingsTests : EngineTest
 	[Fact]
 	public void TitleLogoBecomesTheControllersFirstSpriteForTheLanguageOrEnglish()
 	{
-		Game("FR");
+		Game("fr"); // as the native host sets it
 		HBMainScreenController controller = new GameObject("MainMenuScreens").AddComponent<HBMainScreenController>();
 		tk2dSprite old = new GameObject("OldTitle").AddComponent<tk2dSprite>();
 		controller.sprite_AllSprite = new[] { old, new GameObject("Cloud").AddComponent<tk2dSprite>() };
@@ -235,6 +235,7 @@ public class LocalizationAndSettingsTests : EngineTest
 		game = Game();
 		Assert.Equal(0.5f, game.soundVolume);
 		Assert.Equal(0.75f, game.musicVolume);
+		Assert.True(game.muteVolume && AudioListener.pause);
 		game.SoundSettingMute(false);
 		Assert.False(AudioListener.pause);
 		Assert.Equal("False", PlayerPrefs.GetString("MuteVolume"));

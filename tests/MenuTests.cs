@@ -301,7 +301,7 @@ public class MenuTests : EngineTest
 		Assert.All(s.characterArray, t => Assert.True(t.collider.enabled));
 		Assert.True(s.button_back.collider.enabled);
 
-		// Left steps on to the dwarves; right twice steps back round to the orcs.
+		// Left steps on to the dwarves; right twice steps back round to the orcs. Only the current name shows.
 		Swipe(EasyTouch.SwipeType.Left);
 		EngineHost.Run(2.1f);
 		Assert.Equal(1f, Text(s.characterNameArray[1]).FontColorTop.a);
@@ -309,6 +309,7 @@ public class MenuTests : EngineTest
 		Swipe(EasyTouch.SwipeType.Right);
 		EngineHost.Run(2.1f);
 		Assert.Equal(1f, Text(s.characterNameArray[3]).FontColorTop.a);
+		for (int i = 0; i < 3; i++) Assert.Equal(0f, Text(s.characterNameArray[i]).FontColorTop.a);
 
 		Click(s.button_back);
 		EngineHost.Run(1.2f);

@@ -325,11 +325,12 @@ public class SocialAndServerTests : EngineTest
 		Until(() => board.progress_loadingbar.errorInConnection.gameObject.activeSelf);
 		EngineHost.Run(2f);
 		Assert.False(board.object_Leaderboard.activeSelf);
+		Assert.True(board.button_close.activeSelf);
 
 		GameServer.Stop();
 		Application.LoadLevel("LevelComplete");
-		Until(() => board.button_close.activeSelf);
-		Assert.True(board.progress_loadingbar.noInternetConncection.gameObject.activeSelf);
+		Until(() => board.progress_loadingbar.noInternetConncection.gameObject.activeSelf);
+		Assert.True(board.button_close.activeSelf);
 		board.SendMessage("OnClickCloseButton");
 		EngineHost.Step(1f / 60f);
 		Assert.Equal("MainMenu", Application.loadedLevelName);
@@ -345,7 +346,7 @@ public class SocialAndServerTests : EngineTest
 	public void LevelStreamingDownloadsGameplayBundleThenLoadsLevelWithProgress()
 	{
 		// The level is the bundle's streamed scene, opened by the name LoadScene gives.
-		EngineHost.RegisterScene("DwarfLevel.unity3d", () => new GameObject("DwarfTerrain"));
+		EngineHost.RegisterScene("DwarfLevel", () => new GameObject("DwarfTerrain"));
 		HBSceneStreamingManager streaming = Streaming();
 		streaming.StartDownloadStreamedSceneInBackground();
 		Until(() => streaming.currentStreamingState == HBSceneStreamingManager.StreamingState.Done);
@@ -355,7 +356,7 @@ public class SocialAndServerTests : EngineTest
 		EngineHost.Run(2f / 60f);
 		Assert.InRange(streaming.sceneLoadProgress, 0.1f, 0.9f);
 		EngineHost.Run(0.2f);
-		Assert.Equal("DwarfLevel.unity3d", Application.loadedLevelName);
+		Assert.Equal("DwarfLevel", Application.loadedLevelName);
 		Assert.NotNull(GameObject.Find("DwarfTerrain"));
 		Assert.True(streaming != null && streaming.sceneLoadProgress == 1f);
 	}
@@ -371,7 +372,7 @@ public class SocialAndServerTests : EngineTest
 		GameServer.Stop();
 		streaming.StartDownloadStreamedSceneInBackground();
 		Until(() => game.waitingScreen != null);
-		Assert.Equal("CONNECTION FAILED!\\nREFRESH YOUR BROWSER.", game.waitingScreen.GetComponent<HBWaitingScreen>().messageTextMesh.Text);
+		Assert.Equal("CONNECTION FAILED!\nREFRESH YOUR BROWSER.", game.waitingScreen.GetComponent<HBWaitingScreen>().messageTextMesh.Text);
 		Assert.Equal(HBSceneStreamingManager.StreamingState.Downloading, streaming.currentStreamingState);
 
 		Serve();
