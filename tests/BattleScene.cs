@@ -72,6 +72,7 @@ public class BattleScene
 		{
 			GameObject button = Hidden("PlayerButton" + (i + 1), ui.transform);
 			tk2dUIItem item = hud.playerSwitchButton[i] = button.AddComponent<tk2dUIItem>();
+			button.AddComponent<BoxCollider>();
 			item.sendMessageTarget = ui;
 			item.SendMessageOnClickMethodName = "OnClickSwitchAvatar";
 			HBPlayerIndicator indicator = indicators[i] = button.AddComponent<HBPlayerIndicator>();
@@ -161,6 +162,7 @@ public class BattleScene
 	static tk2dUIItem Key(string name, GameObject pad)
 	{
 		tk2dUIItem key = Child(name, pad.transform).AddComponent<tk2dUIItem>();
+		key.gameObject.AddComponent<BoxCollider>();
 		key.sendMessageTarget = pad;
 		key.SendMessageOnDownMethodName = "OnButtonDown";
 		key.SendMessageOnUpMethodName = "OnButtonUp";

@@ -41,6 +41,7 @@ public class MenuTests : EngineTest
 	static GameObject Button(GameObject g, GameObject target, string onClick, string onUp = "")
 	{
 		tk2dUIItem b = g.AddComponent<tk2dUIItem>();
+		g.AddComponent<BoxCollider>();
 		b.sendMessageTarget = target;
 		b.SendMessageOnClickMethodName = onClick;
 		b.SendMessageOnUpMethodName = onUp;
@@ -268,12 +269,11 @@ public class MenuTests : EngineTest
 		{
 			s.characterArray[i] = Button(Obj(armies[i], line), p, "OnClickSelectArmyButton").transform;
 			s.characterArray[i].gameObject.AddComponent<tk2dSprite>();
-			s.characterArray[i].gameObject.AddComponent<BoxCollider>();
 			Fader((s.characterNameArray[i] = Obj(armies[i] + "Name", p.transform).transform).gameObject);
 			Fader((s.characterScoreArray[i] = Obj(armies[i] + "Best", p.transform).transform).gameObject, rows[i]);
 		}
 		s.script_MainScreenController = main;
-		Button(Slots(s).button_back.gameObject, p, "OnClickBackButton").AddComponent<BoxCollider>();
+		Button(Slots(s).button_back.gameObject, p, "OnClickBackButton");
 		p.SetActive(true);
 		return s;
 	}
@@ -372,7 +372,6 @@ public class MenuTests : EngineTest
 			Fader(l.gameplayMission);
 			Fader(l.progressStatus);
 			Fader(Button(l.playGameButton, p, "OnClickStartButton"));
-			l.playGameButton.AddComponent<BoxCollider>();
 		});
 		if (levelInBuild) EngineHost.RegisterScene(game.sceneToLoad, Level);
 		Application.LoadLevel("LoadingScene");
