@@ -183,6 +183,27 @@ public class BattleScene
 		EngineHost.Run(3f);
 	}
 
+	// A tk2d button as a scene holds it: the UI item and its collider, messaging the screen it belongs to.
+	public static GameObject Button(GameObject g, GameObject target, string onClick, string onUp = "")
+	{
+		tk2dUIItem b = g.AddComponent<tk2dUIItem>();
+		g.AddComponent<BoxCollider>();
+		b.sendMessageTarget = target;
+		b.SendMessageOnClickMethodName = onClick;
+		b.SendMessageOnUpMethodName = onUp;
+		return g;
+	}
+
+	// A player's tap: frames pass until the screen has brought the button in (shown, collider on), then the tap.
+	public static void Tap(Component button)
+	{
+		for (int i = 0; i < 600 && !(button.gameObject.activeInHierarchy && button.collider.enabled); i++)
+		{
+			EngineHost.Step(1f / 60f);
+		}
+		button.GetComponent<tk2dUIItem>().SimulateClick();
+	}
+
 	public static GameObject Child(string name, Transform parent)
 	{
 		GameObject g = new GameObject(name);

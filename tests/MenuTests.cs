@@ -38,16 +38,6 @@ public class MenuTests : EngineTest
 		return c;
 	}
 
-	static GameObject Button(GameObject g, GameObject target, string onClick, string onUp = "")
-	{
-		tk2dUIItem b = g.AddComponent<tk2dUIItem>();
-		g.AddComponent<BoxCollider>();
-		b.sendMessageTarget = target;
-		b.SendMessageOnClickMethodName = onClick;
-		b.SendMessageOnUpMethodName = onUp;
-		return g;
-	}
-
 	static void Click(Component c) { c.GetComponent<tk2dUIItem>().SimulateClick(); }
 
 	// A fade control over one text (its first child), as the menus' rows, tips and buttons carry.
@@ -95,14 +85,16 @@ public class MenuTests : EngineTest
 			o = p.AddComponent<HBMainScreenOptions>();
 			o.toggleLanguage = Add<tk2dUIToggleButtonGroup>("Flags", p.transform);
 			o.toggleLanguage.ToggleBtns = Array.ConvertAll(new[] { "EN", "FR", "BR", "JP", "XX" }, code =>
-				Button(Obj(code, o.toggleLanguage.transform), p, "OnClickLanguageSelectButton").AddComponent<tk2dUIToggleButton>());
+				BattleScene.Button(Obj(code, o.toggleLanguage.transform), p, "OnClickLanguageSelectButton").AddComponent<tk2dUIToggleButton>());
 			o.progress_loadingbar = Slots(Obj("LoadingBar", p.transform).AddComponent<HBProgressiveLoadingBar>());
 			o.progress_loadingbar.errormessage.gameObject.AddComponent<MeshRenderer>();
 			o.progress_loadingbar.gameObject.SetActive(false);
 			Slots(o);
-			Button(o.musicThumbButton.gameObject, p, "", "OnVolumeButtonUp");
-			Button(o.b_FbLogin, p, "OnClickLogInButton");
-			Button(o.b_FbLogout, p, "OnClickLogOutButton");
+			o.toggleButtonMobile.ToggleBtns = Array.ConvertAll(new[] { "Audio", "Social", "Language" }, tab =>
+				BattleScene.Button(Obj(tab, o.s_OptionMobile.transform), p, "OnClick" + tab + "Button").AddComponent<tk2dUIToggleButton>());
+			BattleScene.Button(o.musicThumbButton.gameObject, p, "", "OnVolumeButtonUp");
+			BattleScene.Button(o.b_FbLogin, p, "OnClickLogInButton");
+			BattleScene.Button(o.b_FbLogout, p, "OnClickLogOutButton");
 		});
 		Application.LoadLevel("MainMenu");
 		EngineHost.Run(2 * F);
@@ -136,7 +128,7 @@ public class MenuTests : EngineTest
 		Assert.Equal(0.9f, PlayerPrefs.GetFloat("SoundVolume"));
 
 		// Language page: the current language's flag is on; another flag switches the language.
-		p.SendMessage("OnClickLanguageButton");
+		Click(o.toggleButtonMobile.ToggleBtns[2]);
 		Assert.True(o.s_Language.gameObject.activeSelf);
 		Assert.True(o.toggleLanguage.ToggleBtns[0].IsOn);
 		Click(o.toggleLanguage.ToggleBtns[2]);
@@ -144,7 +136,7 @@ public class MenuTests : EngineTest
 		Assert.True(HBLocalizationFont.Instance.refreshFont);
 
 		// Social page: log in (connection check, Facebook, game server), then log out.
-		p.SendMessage("OnClickSocialButton");
+		Click(o.toggleButtonMobile.ToggleBtns[1]);
 		Assert.True(o.s_Socials.gameObject.activeSelf && o.b_FbLogin.activeSelf && !o.b_FbLogout.activeSelf);
 		Click(o.b_FbLogin.transform);
 		WaitFor(() => o.b_FbLogout.activeSelf);
@@ -213,7 +205,7 @@ public class MenuTests : EngineTest
 		c.material_AllMat = new[] { Add<MeshRenderer>("Picture", p.transform) };
 		c.material_AllMat[0].material = new Material();
 		c.script_mainScreenController = main;
-		Button(Slots(c).object_CloseButton, p, "OnClickCloseButton");
+		BattleScene.Button(Slots(c).object_CloseButton, p, "OnClickCloseButton");
 		p.SetActive(true);
 		return c;
 	}
@@ -267,13 +259,13 @@ public class MenuTests : EngineTest
 		s.characterScoreArray = new Transform[4];
 		for (int i = 0; i < 4; i++)
 		{
-			s.characterArray[i] = Button(Obj(armies[i], line), p, "OnClickSelectArmyButton").transform;
+			s.characterArray[i] = BattleScene.Button(Obj(armies[i], line), p, "OnClickSelectArmyButton").transform;
 			s.characterArray[i].gameObject.AddComponent<tk2dSprite>();
 			Fader((s.characterNameArray[i] = Obj(armies[i] + "Name", p.transform).transform).gameObject);
 			Fader((s.characterScoreArray[i] = Obj(armies[i] + "Best", p.transform).transform).gameObject, rows[i]);
 		}
 		s.script_MainScreenController = main;
-		Button(Slots(s).button_back.gameObject, p, "OnClickBackButton");
+		BattleScene.Button(Slots(s).button_back.gameObject, p, "OnClickBackButton");
 		p.SetActive(true);
 		return s;
 	}
@@ -371,7 +363,7 @@ public class MenuTests : EngineTest
 			Slots(l);
 			Fader(l.gameplayMission);
 			Fader(l.progressStatus);
-			Fader(Button(l.playGameButton, p, "OnClickStartButton"));
+			Fader(BattleScene.Button(l.playGameButton, p, "OnClickStartButton"));
 		});
 		if (levelInBuild) EngineHost.RegisterScene(game.sceneToLoad, Level);
 		Application.LoadLevel("LoadingScene");

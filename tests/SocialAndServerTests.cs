@@ -19,6 +19,7 @@ public class SocialAndServerTests : EngineTest
 	HBMainScreenOptions options;
 	HBMainLeaderboardScreen mainBoard;
 	HBBattleCompleteLeaderboard board;
+	GameObject nextBattle;
 
 	public SocialAndServerTests()
 	{
@@ -147,6 +148,10 @@ public class SocialAndServerTests : EngineTest
 			result.object_Leaderboard = board.gameObject;
 			Fill(board);
 			Fill(board.bg_leaderboard.AddComponent<HBFadeControl>());
+			BattleScene.Button(board.button_Login, board.gameObject, "OnClickLoginButton");
+			BattleScene.Button(board.button_ShareLb, board.gameObject, "OnClickShareLBButtom");
+			BattleScene.Button(board.button_close, board.gameObject, "OnClickCloseButton");
+			nextBattle = BattleScene.Button(Child(board.object_AllButtons.transform, "NextBattleButton").gameObject, board.gameObject, "OnClickNextBattleButtom");
 			board.goldColor = Color.yellow;
 			board.text_YourFinalScoreIs.Text = "YOUR SCORE [SCORE]";
 			board.text_YourScoreIsPosted.GetComponent<MeshRenderer>().enabled = false;
@@ -298,20 +303,20 @@ public class SocialAndServerTests : EngineTest
 		Assert.Equal("Ann YOU", TopRows(2, r => r.name));
 		Assert.True(board.button_Login.activeSelf && !board.button_ShareLb.activeSelf);
 
-		board.SendMessage("OnClickLoginButton");
+		BattleScene.Tap(board.button_Login.transform);
 		Until(() => board.text_YourScoreIsPosted.GetComponent<MeshRenderer>().enabled);
 		Assert.Equal(700L, Score(PlayerPrefs.GetInt("userId"), 2));
 		Assert.False(board.text_LoginToPostScore.GetComponent<MeshRenderer>().enabled);
 		Assert.True(board.button_ShareLb.activeSelf && !board.button_Login.activeSelf);
 
-		board.SendMessage("OnClickShareLBButtom");
+		BattleScene.Tap(board.button_ShareLb.transform);
 		Until(() => board.sprite_shareSuccess.gameObject.activeSelf);
 		FB.HostSignOut();
-		board.SendMessage("OnClickShareLBButtom");
+		BattleScene.Tap(board.button_ShareLb.transform);
 		Until(() => board.sprite_shareUnsuccess.gameObject.activeSelf);
 		Assert.False(board.sprite_shareSuccess.gameObject.activeSelf);
 
-		board.SendMessage("OnClickNextBattleButtom");
+		BattleScene.Tap(nextBattle.transform);
 		EngineHost.Run(3f);
 		Assert.Equal("LoadingScene", Application.loadedLevelName);
 		Assert.NotEqual("OrcLevel", Singleton<HBMonoDevelopSingleton>.Instance.sceneToLoad);
@@ -331,7 +336,7 @@ public class SocialAndServerTests : EngineTest
 		Application.LoadLevel("LevelComplete");
 		Until(() => board.progress_loadingbar.noInternetConncection.gameObject.activeSelf);
 		Assert.True(board.button_close.activeSelf);
-		board.SendMessage("OnClickCloseButton");
+		BattleScene.Tap(board.button_close.transform);
 		EngineHost.Step(1f / 60f);
 		Assert.Equal("MainMenu", Application.loadedLevelName);
 	}
