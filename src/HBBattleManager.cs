@@ -52,6 +52,10 @@ public class HBBattleManager : MonoBehaviour
 		}
 		Singleton<HBMonoDevelopSingleton>.Instance.isGameOver = true;
 		Singleton<HBMonoDevelopSingleton>.Instance.isVictory = _isWon;
+		if (_isWon)
+		{
+			HBGameplaySoundController.instance.PlayBattleEndVictorySound();
+		}
 		gameplayUiController.GameOver(_isWon);
 	}
 }

@@ -265,7 +265,7 @@ public class HBCameraController : MonoBehaviour {
 		// Height is always kept within 2.3 units above MinimumGroundHeight.
 		adjustPosition.y = returnValueBetweenBoundryValues(adjustPosition.y, MinimumGroundHeight, MinimumGroundHeight + 2.3f);
 
-		if(cameraControllerEnabled)	
+		if(cameraControllerEnabled && !isSwitching)
 			thisTransform.position = adjustPosition;
 
 
@@ -708,8 +708,8 @@ public class HBCameraController : MonoBehaviour {
 		hash["speed"]				= switchSpeed;
 		hash["oncomplete"]			= "OnCompleteCameraSwitch";
 		hash["oncompletetarget"]	= gameObject;
-		// The new target is only assigned in OnCompleteCameraSwitch. Until then, following still
-		// uses the old one.
+		// The new target is only assigned in OnCompleteCameraSwitch. Until then, following leaves
+		// the camera to this tween.
 		hash["oncompleteparams"]	= _target;
 
 		iTween.MoveTo (gameObject, hash);

@@ -64,6 +64,11 @@ public class HBGameplaySoundController : MonoBehaviour
 		PlayMusic(backgroundGameplay);
 	}
 
+	public void PlayBattleEndVictorySound()
+	{
+		PlayMusic(battleEndVictory);
+	}
+
 	public void PlayButtonClickSound()
 	{
 		PlaySound(buttonAudiosource, buttonClick);

@@ -84,7 +84,6 @@ public class HBGameplayUIController : MonoBehaviour
     private bool combo_IsStart;
 
     private bool isSwiping;
-    private Resolution fullScreenResolution;
 
     public AudioSource audiosource;
 
@@ -714,13 +713,13 @@ public class HBGameplayUIController : MonoBehaviour
         Debug.Log("Switch Screen Size Button Click");
         if (Screen.fullScreen)
         {
-            // Leaving full screen sets a fixed 953×535 window. Returning uses
-            // fullScreenResolution, which is never assigned here, so it stays at its default.
+            // Leaving full screen keeps its resolution for the return and sets a fixed 953×535 window.
+            Singleton<HBMonoDevelopSingleton>.Instance.fullScreenResolution = Screen.currentResolution;
             Screen.SetResolution(953, 535, false);
         }
         else
         {
-            Screen.SetResolution(fullScreenResolution.width, fullScreenResolution.height, true);
+            Screen.SetResolution(Singleton<HBMonoDevelopSingleton>.Instance.fullScreenResolution.width, Singleton<HBMonoDevelopSingleton>.Instance.fullScreenResolution.height, true);
         }
     }
 

@@ -498,12 +498,7 @@ public class HBGenericPlayerController : MonoBehaviour
 	public void SetJoyStickValue (Vector2 joystickValue)
 	{
 		if (!isCharacterSwitched) {
-			// Joystick values are ignored while blocking, so the last movement input stays as it
-			// was until block ends.
 			if (isUsingJoystick) {
-				if (isInDefendmode) {
-					return;
-				}
 				input_horizontal = joystickValue.x;
 				input_vertical = joystickValue.y;
 			}
@@ -857,7 +852,8 @@ public class HBGenericPlayerController : MonoBehaviour
 	private void UseSpecialAttack ()
 	{
 		if (weaponState == WeaponState.Sword) {
-			float finalPower = powerForSpecialAttack * 1f;
+			// The arrow strike's value (0 to 1) counts as up to the 25 presses that cap the mace's power.
+			float finalPower = powerForSpecialAttack * 1f + powerForSpecialAttackArrow * 25f;
 			script_SpecialAttackSword.UseSpecialAttack (finalPower);
 		}
 	}

@@ -29,7 +29,6 @@ public class HBResultScreen : MonoBehaviour
 	public GameObject buttons_DesktopToggle;
 	public tk2dSprite sprite_shareSuccess;
 	public tk2dSprite sprite_shareUnsuccess;
-	private Resolution fullScreenResolution;
 	public Transform[] characterArray;
 
 	public EasyFontTextMesh text_FinalScore;
@@ -581,11 +580,12 @@ public class HBResultScreen : MonoBehaviour
 		if(Screen.fullScreen)
 		{
 			// Windowed mode uses a fixed 953 by 536 size.
+			Singleton<HBMonoDevelopSingleton>.Instance.fullScreenResolution=Screen.currentResolution;
 			Screen.SetResolution(953,536,false);
 		}
 		else
 		{
-			Screen.SetResolution(fullScreenResolution.width,fullScreenResolution.height,true);
+			Screen.SetResolution(Singleton<HBMonoDevelopSingleton>.Instance.fullScreenResolution.width,Singleton<HBMonoDevelopSingleton>.Instance.fullScreenResolution.height,true);
 		}
 	}
 

@@ -20,6 +20,8 @@ public class HBScoreManager : MonoBehaviour
 	public int specialAttackHitPoints = 50;
 	public int bonusCoinsPoints = 500;
 
+	// The battle's score: 0 with each level load; the singleton's overallscore follows it.
+	public int score;
 	public float totalTimePlayed;
 	// Raised by the player controller on frames with movement input.
 	public float totalTimeMoved;
@@ -27,6 +29,11 @@ public class HBScoreManager : MonoBehaviour
 	void Awake()
 	{
 		instance = this;
+		// A retry after a loss carries the score on through ScoreAfterAttemptMade; any other load starts it at 0.
+		if (!Singleton<HBMonoDevelopSingleton>.Instance.isGameRestarted)
+		{
+			Singleton<HBMonoDevelopSingleton>.Instance.overallscore = score;
+		}
 	}
 
 	void Update()
@@ -56,7 +63,8 @@ public class HBScoreManager : MonoBehaviour
 			points = bonusCoinsPoints;
 			break;
 		}
-		Singleton<HBMonoDevelopSingleton>.Instance.overallscore += points;
+		score += points;
+		Singleton<HBMonoDevelopSingleton>.Instance.overallscore = score;
 		HBBattleManager.instance.gameplayUiController.UpdateScore(Singleton<HBMonoDevelopSingleton>.Instance.overallscore);
 	}
 
@@ -65,6 +73,7 @@ public class HBScoreManager : MonoBehaviour
 	/// </summary>
 	public void ScoreAfterAttemptMade(int score)
 	{
+		this.score = score;
 		Singleton<HBMonoDevelopSingleton>.Instance.overallscore = score;
 	}
 }

@@ -151,11 +151,13 @@ public class BattleUiTests : EngineTest
 		HBScoreManager.instance.totalTimePlayed = 241.6f;
 		HBBattleManager.instance.BattleOver(true);
 		EngineHost.Step(1f / 60f);
-		Assert.True(hud.uI_BattleWon.activeSelf);
+		Assert.True(hud.uI_BattleWon.activeSelf && Sound.audiosource.isPlaying);
+		Assert.Same(Sound.battleEndVictory, Sound.audiosource.clip);
 		EngineHost.Run(0.35f); // 40% of the 1 s victory clip
 		Assert.Equal("OrcLevel", Application.loadedLevelName);
 		EngineHost.Run(0.1f);
 		Assert.Equal("LevelComplete", Application.loadedLevelName);
+		Assert.Same(Sound.battleEndVictory, Sound.audiosource.clip); // the menu music waits for its end
 	}
 
 	[Fact]
@@ -178,7 +180,7 @@ public class BattleUiTests : EngineTest
 		Assert.False(s.hero.gameObject.activeSelf);
 
 		// Scores reach the HUD through the score manager; from 8 characters on the text grows 2 a character.
-		Game.overallscore = 12345578;
+		HBScoreManager.instance.ScoreAfterAttemptMade(12345578);
 		HBScoreManager.instance.ManageScore(HBScoreManager.ScoreType.EnemyKilled);
 		Assert.Equal("12,345,678", hud.scoresText.Text);
 		Assert.Equal(31f, hud.scoresText.Size);
@@ -320,6 +322,9 @@ public class BattleUiTests : EngineTest
 		hud.SendMessage("OnClickSwitchScreenButton", hud.switchFullscreen);
 		Assert.Equal(new[] { 953, 535 }, new[] { Screen.width, Screen.height });
 		Assert.False(Screen.fullScreen);
+		hud.SendMessage("OnClickSwitchScreenButton", hud.switchFullscreen);
+		Assert.Equal(new[] { 1024, 768 }, new[] { Screen.width, Screen.height });
+		Assert.True(Screen.fullScreen);
 	}
 
 	[Fact]
@@ -371,6 +376,7 @@ public class BattleUiTests : EngineTest
 	public void PauseMenuPanelsOpenAndEscapeClosesThemRestartAndMainMenuLoadAtFullSpeed()
 	{
 		Launch();
+		HBScoreManager.instance.ManageScore(HBScoreManager.ScoreType.BonusCoins);
 		hud.SendMessage("OnClickPauseButton");
 		EngineHost.Run(2.1f);
 		Panel("OnClickControlsButton", pause.interface_ControlsMobile);
@@ -392,6 +398,10 @@ public class BattleUiTests : EngineTest
 		Assert.False(old);
 		Assert.Equal(1f, Time.timeScale);
 		Assert.Equal(1, PlayerPrefs.GetInt("LevelCompleted"));
+		// A restart is a fresh start: the score begins again at 0.
+		Assert.Equal(0, Game.overallscore);
+		HBScoreManager.instance.ManageScore(HBScoreManager.ScoreType.EnemyHit);
+		Assert.Equal("10", hud.scoresText.Text);
 
 		hud.SendMessage("OnClickPauseButton");
 		Panel("OnClickMainmenuButton", pause.interface_ConfirmMainmenu);
@@ -461,6 +471,8 @@ public class BattleUiTests : EngineTest
 		Screen.fullScreen = true;
 		results.SendMessage("OnClickSwitchScreenButton", results.button_fullscreen);
 		Assert.Equal(new[] { 953, 536 }, new[] { Screen.width, Screen.height });
+		results.SendMessage("OnClickSwitchScreenButton", results.button_fullscreen);
+		Assert.Equal(new[] { 1024, 768 }, new[] { Screen.width, Screen.height });
 	}
 
 	[Fact]

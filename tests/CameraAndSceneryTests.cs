@@ -110,6 +110,8 @@ public class CameraAndSceneryTests : EngineTest
 		// The switch button: the camera glides over and then follows the new fighter.
 		s.hud.playerSwitchButton[1].SimulateClick();
 		Assert.True(cam.GetIsCameraSwitching);
+		EngineHost.Step(1f / 60f);
+		Assert.InRange(cam.transform.position.x, 1f, 3f);
 		EngineHost.Run(3f);
 		Assert.False(cam.GetIsCameraSwitching);
 		Assert.Same(s.helpers[1], cam.target);

@@ -86,13 +86,17 @@ public class FightTests : EngineTest
 		Tap(s, s.keyZ);
 		Assert.True(anim.GetBool("SwordAttackCombo") && c.isInCombeMode);
 
-		// X held: the fighter blocks behind the shield; let go, the block fades out.
+		// X held while running: the fighter blocks behind the shield; the stick and X let go, the block fades out
+		// and the fighter stands.
+		s.hud.joystickScript.HostMove(new Vector2(1f, 0f));
 		s.Press(s.keyX, true);
 		EngineHost.Run(0.5f);
 		Assert.True(anim.GetBool("Block") && c.isInDefendmode && c.effects_Shield.gameObject.activeSelf);
+		s.hud.joystickScript.HostRelease();
 		s.Press(s.keyX, false);
 		EngineHost.Run(1f);
 		Assert.False(anim.GetBool("Block") || c.effects_Shield.gameObject.activeSelf);
+		Assert.Equal(0f, anim.GetFloat("Speed"));
 	}
 
 	[Fact]
@@ -404,12 +408,16 @@ public class FightTests : EngineTest
 		Assert.True(s.hud.specialattack_arrowMobile.activeSelf);
 		Assert.Equal(0.15f, Time.timeScale);
 		EngineHost.Run(1f);
+		Transform enemy = s.AddEnemy(s.hero.position + new Vector3(0f, 0f, -1.5f));
 		float bar = s.hud.arrowStrikeBarMobile.Value;
 		Assert.True(bar > 0f && bar < 1f);
 		Tap(s, s.keySpace);
 		Assert.False(s.hud.specialattack_arrowMobile.activeSelf);
 		Assert.Equal(0.35f, Time.timeScale);
 		Assert.True(s.hero.GetComponent<Animator>().GetBool("SpecialAttackSword"));
+		// The strike's power: the bar's value, a full bar counting as 25 presses (4 damage each).
+		s.hero.SendMessage("UseSpecialAttack");
+		Assert.Equal(100f - bar * 100f, Health(enemy), 3);
 		EngineHost.Run(1f);
 		Assert.Equal(0f, s.hud.arrowStrikeBarMobile.Value);
 	}
@@ -451,7 +459,7 @@ public class FightTests : EngineTest
 		Assert.False(coin.gameObject.activeSelf);
 		Assert.True(coin.renderer.material.color.a <= 0f);
 
-		Application.LoadLevel(Application.loadedLevelName);
+		s.hud.SendMessage("RestartLevel"); // a retry after a loss
 		Step();
 		Step();
 		Assert.False(coin.gameObject.activeSelf);
