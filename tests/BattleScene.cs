@@ -187,7 +187,7 @@ public class BattleScene
 	public static GameObject Button(GameObject g, GameObject target, string onClick, string onUp = "")
 	{
 		tk2dUIItem b = g.AddComponent<tk2dUIItem>();
-		g.AddComponent<BoxCollider>();
+		if (g.GetComponent<Collider>() == null) g.AddComponent<BoxCollider>();
 		b.sendMessageTarget = target;
 		b.SendMessageOnClickMethodName = onClick;
 		b.SendMessageOnUpMethodName = onUp;

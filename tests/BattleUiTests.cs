@@ -44,10 +44,10 @@ public class BattleUiTests : EngineTest
 		return f;
 	}
 
-	static tk2dUIToggleButton SoundToggle(tk2dUIToggleButton button, GameObject target)
+	static tk2dUIToggleButton Toggle(tk2dUIToggleButton button, GameObject target, string onToggle)
 	{
 		button.sendMessageTarget = target;
-		button.SendMessageOnToggleMethodName = "OnClickSoundButton";
+		button.SendMessageOnToggleMethodName = onToggle;
 		return button;
 	}
 
@@ -76,11 +76,17 @@ public class BattleUiTests : EngineTest
 		fade.text_AllFonts = new[] { Part<EasyFontTextMesh>("Title", menu.transform) };
 		fade.text_AllFonts[0].EnableOutline = true;
 		fade.material_AllMat = new[] { fade.sprite_AllSprite[0].GetComponent<MeshRenderer>() };
-		fade.button_Collider = new Collider[] { Part<BoxCollider>("Resume", menu.transform) };
 		menu.gameplayUIcontroller = b.hud;
 		BattleScene.Fill(menu);
 		foreach (FieldInfo f in typeof(HBOnPauseMenu).GetFields())
 			if (f.GetValue(menu) is GameObject g && f.Name.StartsWith("interface_")) Fader(g);
+		// The menu's buttons, named after their messages, on their panels; the menu's fades turn their colliders on.
+		fade.button_Collider = Array.ConvertAll(new[] { "OnClickResumButton", "OnClickControlsButton", "OnClickOptionsButton",
+			"OnClickMainmenuButton", "OnClickRestartButton", "OnClickRestartConfirmButton", "OnClickMainmenuConfirmButton" }, onClick =>
+			BattleScene.Button(BattleScene.Child(onClick, (onClick == "OnClickRestartConfirmButton" ? menu.interface_ConfirmRestart
+				: onClick == "OnClickMainmenuConfirmButton" ? menu.interface_ConfirmMainmenu : menu.interface_PauseMenu).transform),
+				menu.gameObject, onClick).collider);
+		BattleScene.Button(BattleScene.Child("PauseButton", b.hud.transform), b.hud.gameObject, "OnClickPauseButton");
 	}
 
 	// The level-complete scene's "ScoreMenu".
@@ -97,6 +103,7 @@ public class BattleUiTests : EngineTest
 		results.bg_orcs.SetActive(true);
 		foreach (GameObject o in new[] { results.object_victory, results.object_finalscore, results.object_bonushealth, results.object_bonustime, results.object_sharebutton, results.object_nextbutton })
 			Fader(o).gameObject.AddComponent<BoxCollider>();
+		BattleScene.Button(results.object_sharebutton, menu, "OnClickShareButtom").SetActive(true);
 		results.sprite_shareSuccess.gameObject.SetActive(false);
 		results.sprite_shareUnsuccess.gameObject.SetActive(false);
 		foreach (Animator a in new[] { results.animator_fadeOutAll, results.animator_showBonus, results.animator_showButtons })
@@ -287,8 +294,7 @@ public class BattleUiTests : EngineTest
 		hud.FillSpecialAttackProgress(100); // a helper has no special attack
 		Assert.NotEqual("specialActive", hud.ui_specialAttack.spriteName);
 
-		// The hero's button waits for the hero; a switch is ignored while locked (special attack).
-		hud.SendMessage("OnClickSwitchAvatar", buttons[3]);
+		// A switch is ignored while locked (special attack).
 		hud.LockSwitchingMode(true);
 		buttons[1].SimulateClick();
 		Assert.Same(s.helpers[2], s.Main);
@@ -309,7 +315,7 @@ public class BattleUiTests : EngineTest
 		Assert.True(special.activeSelf);
 
 		// Muting waits 0.1 s (unmuting plays a click it must not cut); the screen button leaves full screen.
-		tk2dUIToggleButton mute = SoundToggle(hud.soundToggleButton, hud.gameObject);
+		tk2dUIToggleButton mute = Toggle(hud.soundToggleButton, hud.gameObject, "OnClickSoundButton");
 		mute.IsOn = true;
 		Assert.False(Sound.audiosource.mute);
 		EngineHost.Run(0.1f);
@@ -319,10 +325,11 @@ public class BattleUiTests : EngineTest
 		EngineHost.Run(0.1f);
 		Assert.False(Sound.audiosource.mute);
 		Screen.fullScreen = true;
-		hud.SendMessage("OnClickSwitchScreenButton", hud.switchFullscreen);
+		tk2dUIToggleButton screen = Toggle(hud.switchFullscreen, hud.gameObject, "OnClickSwitchScreenButton");
+		screen.IsOn = true;
 		Assert.Equal(new[] { 953, 535 }, new[] { Screen.width, Screen.height });
 		Assert.False(Screen.fullScreen);
-		hud.SendMessage("OnClickSwitchScreenButton", hud.switchFullscreen);
+		screen.IsOn = false;
 		Assert.Equal(new[] { 1024, 768 }, new[] { Screen.width, Screen.height });
 		Assert.True(Screen.fullScreen);
 	}
@@ -363,9 +370,15 @@ public class BattleUiTests : EngineTest
 		Assert.False(pause.gameObject.activeSelf);
 	}
 
+	// A tap on the pause menu's button of that message.
+	void Tap(string onClick)
+	{
+		BattleScene.Tap(Array.Find(pause.GetComponent<HBFadeControl>().button_Collider, c => c.name == onClick));
+	}
+
 	void Panel(string open, GameObject panel)
 	{
-		pause.SendMessage(open);
+		Tap(open);
 		Assert.False(pause.GetComponent<HBFadeControl>().button_Collider[0].enabled);
 		EngineHost.Run(2.05f);
 		Assert.True(panel.activeSelf);
@@ -377,7 +390,7 @@ public class BattleUiTests : EngineTest
 	{
 		Launch();
 		HBScoreManager.instance.ManageScore(HBScoreManager.ScoreType.BonusCoins);
-		hud.SendMessage("OnClickPauseButton");
+		BattleScene.Tap(hud.transform.Find("PauseButton"));
 		EngineHost.Run(2.1f);
 		Panel("OnClickControlsButton", pause.interface_ControlsMobile);
 		foreach (string open in new[] { "OnClickOptionsButton", "OnClickMainmenuButton", "OnClickRestartButton", null })
@@ -391,7 +404,7 @@ public class BattleUiTests : EngineTest
 		}
 		Panel("OnClickRestartButton", pause.interface_ConfirmRestart);
 		HBOnPauseMenu old = pause;
-		pause.SendMessage("OnClickRestartConfirmButton");
+		Tap("OnClickRestartConfirmButton");
 		EngineHost.Run(1.85f);
 		Assert.True(old);
 		EngineHost.Run(0.1f);
@@ -403,9 +416,9 @@ public class BattleUiTests : EngineTest
 		HBScoreManager.instance.ManageScore(HBScoreManager.ScoreType.EnemyHit);
 		Assert.Equal("10", hud.scoresText.Text);
 
-		hud.SendMessage("OnClickPauseButton");
+		BattleScene.Tap(hud.transform.Find("PauseButton"));
 		Panel("OnClickMainmenuButton", pause.interface_ConfirmMainmenu);
-		pause.SendMessage("OnClickMainmenuConfirmButton");
+		Tap("OnClickMainmenuConfirmButton");
 		EngineHost.Run(1.95f);
 		Assert.Equal("MainMenu", Application.loadedLevelName);
 		Assert.Equal(1f, Time.timeScale);
@@ -453,9 +466,7 @@ public class BattleUiTests : EngineTest
 		// Escape acts as Next only once the buttons are in.
 		Escape();
 		Assert.Same(results.animator_showButtons.runtimeAnimatorController, resultAnimator.runtimeAnimatorController);
-		results.SendMessage("ShowButtons", "sharebutton");
-		results.SendMessage("ShowButtons", "nextbutton");
-		EngineHost.Run(0.3f);
+		ButtonsIn();
 		Escape();
 		Assert.Same(results.animator_fadeOutAll.runtimeAnimatorController, resultAnimator.runtimeAnimatorController);
 		Assert.True(resultAnimator.GetBool("OrcLevel"));
@@ -465,14 +476,24 @@ public class BattleUiTests : EngineTest
 		results.SendMessage("OnCompleteNextButtonTrans");
 		Assert.True(Game.waitingScreen);
 
-		SoundToggle(BattleScene.Child("Sound", results.transform).AddComponent<tk2dUIToggleButton>(), results.gameObject).IsOn = true;
+		Toggle(BattleScene.Child("Sound", results.transform).AddComponent<tk2dUIToggleButton>(), results.gameObject, "OnClickSoundButton").IsOn = true;
 		EngineHost.Run(0.1f);
 		Assert.True(Sound.audiosource.mute);
 		Screen.fullScreen = true;
-		results.SendMessage("OnClickSwitchScreenButton", results.button_fullscreen);
+		tk2dUIToggleButton screen = Toggle(results.button_fullscreen, results.gameObject, "OnClickSwitchScreenButton");
+		screen.IsOn = true;
 		Assert.Equal(new[] { 953, 536 }, new[] { Screen.width, Screen.height });
-		results.SendMessage("OnClickSwitchScreenButton", results.button_fullscreen);
+		screen.IsOn = false;
 		Assert.Equal(new[] { 1024, 768 }, new[] { Screen.width, Screen.height });
+	}
+
+	// The show-buttons clip: its events fade the share and next buttons in, its curves turn their colliders on.
+	void ButtonsIn()
+	{
+		results.SendMessage("ShowButtons", "sharebutton");
+		results.SendMessage("ShowButtons", "nextbutton");
+		results.object_sharebutton.collider.enabled = results.object_nextbutton.collider.enabled = true;
+		EngineHost.Run(0.3f);
 	}
 
 	[Fact]
@@ -482,8 +503,9 @@ public class BattleUiTests : EngineTest
 		GameServer.Stop();
 		Environment.SetEnvironmentVariable("WWW_REDIRECT", "http://127.0.0.1:" + port);
 		LevelComplete();
+		ButtonsIn();
 		HBProgressiveLoadingBar bar = results.progress_loadingbar;
-		results.SendMessage("OnClickShareButtom");
+		BattleScene.Tap(results.object_sharebutton.transform);
 		Assert.True(bar.gameObject.activeSelf);
 		StepUntil(() => bar.noInternetConncection.gameObject.activeSelf);
 		EngineHost.Run(1.2f);
@@ -492,7 +514,7 @@ public class BattleUiTests : EngineTest
 
 		GameServer.Start(port);
 		FB.HostSignIn("7", "Ann", "http://127.0.0.1/7/picture");
-		results.SendMessage("OnClickShareButtom");
+		BattleScene.Tap(results.object_sharebutton.transform);
 		StepUntil(() => results.sprite_shareSuccess.gameObject.activeSelf);
 		Assert.False(results.sprite_shareUnsuccess.gameObject.activeSelf || bar.gameObject.activeSelf || Game.isFacebookSharingClicked);
 		Assert.Equal(1f, bar.progressbar.Value);
