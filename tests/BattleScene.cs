@@ -161,11 +161,8 @@ public class BattleScene
 
 	static tk2dUIItem Key(string name, GameObject pad)
 	{
-		tk2dUIItem key = Child(name, pad.transform).AddComponent<tk2dUIItem>();
-		key.gameObject.AddComponent<BoxCollider>();
-		key.sendMessageTarget = pad;
+		tk2dUIItem key = Button(Child(name, pad.transform), pad, "", "OnButtonUp").GetComponent<tk2dUIItem>();
 		key.SendMessageOnDownMethodName = "OnButtonDown";
-		key.SendMessageOnUpMethodName = "OnButtonUp";
 		return key;
 	}
 

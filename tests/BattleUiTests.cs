@@ -3,7 +3,6 @@ using System.Collections;
 using System.Globalization;
 using System.Net.Http;
 using System.Reflection;
-using System.Threading;
 using UnityEngine;
 using Xunit;
 
@@ -81,11 +80,13 @@ public class BattleUiTests : EngineTest
 		foreach (FieldInfo f in typeof(HBOnPauseMenu).GetFields())
 			if (f.GetValue(menu) is GameObject g && f.Name.StartsWith("interface_")) Fader(g);
 		// The menu's buttons, named after their messages, on their panels; the menu's fades turn their colliders on.
-		fade.button_Collider = Array.ConvertAll(new[] { "OnClickResumButton", "OnClickControlsButton", "OnClickOptionsButton",
-			"OnClickMainmenuButton", "OnClickRestartButton", "OnClickRestartConfirmButton", "OnClickMainmenuConfirmButton" }, onClick =>
-			BattleScene.Button(BattleScene.Child(onClick, (onClick == "OnClickRestartConfirmButton" ? menu.interface_ConfirmRestart
-				: onClick == "OnClickMainmenuConfirmButton" ? menu.interface_ConfirmMainmenu : menu.interface_PauseMenu).transform),
-				menu.gameObject, onClick).collider);
+		Func<string, GameObject, Collider> button = (onClick, panel) =>
+			BattleScene.Button(BattleScene.Child(onClick, panel.transform), menu.gameObject, onClick).collider;
+		GameObject main = menu.interface_PauseMenu;
+		fade.button_Collider = new[] { button("OnClickResumButton", main), button("OnClickControlsButton", main),
+			button("OnClickOptionsButton", main), button("OnClickMainmenuButton", main), button("OnClickRestartButton", main),
+			button("OnClickRestartConfirmButton", menu.interface_ConfirmRestart),
+			button("OnClickMainmenuConfirmButton", menu.interface_ConfirmMainmenu) };
 		BattleScene.Button(BattleScene.Child("PauseButton", b.hud.transform), b.hud.gameObject, "OnClickPauseButton");
 	}
 
@@ -133,17 +134,6 @@ public class BattleUiTests : EngineTest
 	}
 
 	long Best(long user) { return (long)((IDictionary)Api("leaderboard.get&userId=" + user)["2"])["score"]; }
-
-	// Steps frames while the local server answers in the background; bounded.
-	static void StepUntil(Func<bool> done)
-	{
-		for (int i = 0; i < 400 && !done(); i++)
-		{
-			EngineHost.Step(1f / 60f);
-			Thread.Sleep(10);
-		}
-		Assert.True(done());
-	}
 
 	// Four fighters of 250 health; the battle won stops the clock (isGameOver) and calls GameOver(true).
 	void Victory(params float[] health)
@@ -199,7 +189,7 @@ public class BattleUiTests : EngineTest
 		Assert.Equal(final, PlayerPrefs.GetInt("OrcsScore"));
 		Assert.Equal(100, Game.previousScore);
 		Assert.Equal("OrcLevel", Game.scenePreviouslyPlayed);
-		StepUntil(() => Best((long)me["userId"]) == final);
+		Until(() => Best((long)me["userId"]) == final);
 
 		// A lower score later keeps the army's best; full health gives 10,000.
 		Load("OrcLevel");
@@ -507,7 +497,7 @@ public class BattleUiTests : EngineTest
 		HBProgressiveLoadingBar bar = results.progress_loadingbar;
 		BattleScene.Tap(results.object_sharebutton.transform);
 		Assert.True(bar.gameObject.activeSelf);
-		StepUntil(() => bar.noInternetConncection.gameObject.activeSelf);
+		Until(() => bar.noInternetConncection.gameObject.activeSelf);
 		EngineHost.Run(1.2f);
 		Assert.False(bar.gameObject.activeSelf);
 		Assert.Equal(0f, bar.progressbar.Value);
@@ -515,10 +505,10 @@ public class BattleUiTests : EngineTest
 		GameServer.Start(port);
 		FB.HostSignIn("7", "Ann", "http://127.0.0.1/7/picture");
 		BattleScene.Tap(results.object_sharebutton.transform);
-		StepUntil(() => results.sprite_shareSuccess.gameObject.activeSelf);
+		Until(() => results.sprite_shareSuccess.gameObject.activeSelf);
 		Assert.False(results.sprite_shareUnsuccess.gameObject.activeSelf || bar.gameObject.activeSelf || Game.isFacebookSharingClicked);
 		Assert.Equal(1f, bar.progressbar.Value);
-		StepUntil(() => Best(PlayerPrefs.GetInt("userId")) == 15300);
+		Until(() => Best(PlayerPrefs.GetInt("userId")) == 15300);
 	}
 
 	[Fact]

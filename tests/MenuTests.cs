@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Reflection;
-using System.Threading;
 using UnityEngine;
 using Xunit;
 
@@ -49,16 +48,6 @@ public class MenuTests : EngineTest
 	}
 
 	static EasyFontTextMesh Text(Transform t) { return t.GetChild(0).GetComponent<EasyFontTextMesh>(); }
-
-	// Frames while real HTTP to the local server completes (bounded).
-	static void WaitFor(Func<bool> done)
-	{
-		for (int i = 0; i < 600 && !done(); i++)
-		{
-			EngineHost.Step(F);
-			Thread.Sleep(5);
-		}
-	}
 
 	// The game singleton (volumes, texts) and the kept sound controller, started before any menu scene.
 	static HBMonoDevelopSingleton Game()
@@ -139,7 +128,7 @@ public class MenuTests : EngineTest
 		Click(o.toggleButtonMobile.ToggleBtns[1]);
 		Assert.True(o.s_Socials.gameObject.activeSelf && o.b_FbLogin.activeSelf && !o.b_FbLogout.activeSelf);
 		Click(o.b_FbLogin.transform);
-		WaitFor(() => o.b_FbLogout.activeSelf);
+		Until(() => o.b_FbLogout.activeSelf);
 		Assert.False(o.b_FbLogin.activeSelf || o.progress_loadingbar.gameObject.activeSelf);
 		EngineHost.Run(0.5f);
 		Click(o.b_FbLogout.transform);
@@ -163,7 +152,7 @@ public class MenuTests : EngineTest
 		EngineHost.Run(0.6f);
 		Click(o.b_FbLogin.transform);
 		Assert.True(bar.gameObject.activeSelf);
-		WaitFor(() => bar.noInternetConncection.gameObject.activeSelf);
+		Until(() => bar.noInternetConncection.gameObject.activeSelf);
 		Assert.True(bar.noInternetConncection.gameObject.activeSelf);
 		EngineHost.Run(1.5f);
 		Assert.False(bar.gameObject.activeSelf);

@@ -1,12 +1,10 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using System.Diagnostics;
 using System.Linq;
 using System.Net.Http;
 using System.Reflection;
 using System.Text.Json.Nodes;
-using System.Threading;
 using UnityEngine;
 using Xunit;
 
@@ -39,18 +37,6 @@ public class SocialAndServerTests : EngineTest
 	{
 		port = GameServer.Start();
 		Environment.SetEnvironmentVariable("WWW_REDIRECT", "http://127.0.0.1:" + port);
-	}
-
-	// Steps frames while real HTTP to the local server is under way, for at most 5 s of wall time.
-	static void Until(Func<bool> done)
-	{
-		Stopwatch clock = Stopwatch.StartNew();
-		while (!done() && clock.ElapsedMilliseconds < 5000)
-		{
-			EngineHost.Step(1f / 60f);
-			Thread.Sleep(1);
-		}
-		Assert.True(done(), "not done within 5 s");
 	}
 
 	JsonNode Api(string query)
