@@ -132,27 +132,7 @@ public class HBSceneStreamingManager : MonoBehaviour
 	/// </summary>
 	public void LoadScene(SceneTypes sceneType)
 	{
-		string URL = string.Empty;
 		sceneLoadProgress = 0;
-		switch (sceneType)
-		{
-		case SceneTypes.MainMenu:
-			URL = URL_LEVEL_MAIN_MENU;
-			break;
-		case SceneTypes.DwarfLevel:
-			URL = URL_LEVEL_DWARF;
-			break;
-		case SceneTypes.ElfLevel:
-			URL = URL_LEVEL_ELF;
-			break;
-		case SceneTypes.HumanLevel:
-			URL = URL_LEVEL_HUMAN;
-			break;
-		case SceneTypes.OrcLevel:
-			URL = URL_LEVEL_ORC;
-			break;
-
-		}
 		StartCoroutine(AsyncLoadStreamedScene(sceneType.ToString()));
 	}
 	IEnumerator AsyncLoadStreamedScene(string sceneName)
