@@ -713,8 +713,8 @@ public class HBGameplayUIController : MonoBehaviour
         Debug.Log("Switch Screen Size Button Click");
         if (Screen.fullScreen)
         {
-            // Leaving full screen keeps its resolution for the return and sets a fixed 953×535 window.
-            Singleton<HBMonoDevelopSingleton>.Instance.fullScreenResolution = Screen.currentResolution;
+            // Leaving full screen sets a fixed 953×535 window. Returning uses the singleton's
+            // fullScreenResolution, read from the screen when the game starts.
             Screen.SetResolution(953, 535, false);
         }
         else

@@ -104,6 +104,7 @@ public class HBMonoDevelopSingleton : Singleton<HBMonoDevelopSingleton>
 	
 	void OnGameStart(){
 		VolumeControl();
+		fullScreenResolution=Screen.currentResolution;
 	}
 
 	/// <summary>

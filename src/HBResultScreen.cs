@@ -580,7 +580,6 @@ public class HBResultScreen : MonoBehaviour
 		if(Screen.fullScreen)
 		{
 			// Windowed mode uses a fixed 953 by 536 size.
-			Singleton<HBMonoDevelopSingleton>.Instance.fullScreenResolution=Screen.currentResolution;
 			Screen.SetResolution(953,536,false);
 		}
 		else

@@ -304,7 +304,8 @@ public class BattleUiTests : EngineTest
 		Assert.True(s.tutorial.ui_heroHasJoined.activeSelf);
 		Assert.True(special.activeSelf);
 
-		// Muting waits 0.1 s (unmuting plays a click it must not cut); the screen button leaves full screen.
+		// Muting waits 0.1 s (unmuting plays a click it must not cut); from the windowed start the screen
+		// button goes full screen at the desktop's size, then to the fixed window, then back.
 		tk2dUIToggleButton mute = Toggle(hud.soundToggleButton, hud.gameObject, "OnClickSoundButton");
 		mute.IsOn = true;
 		Assert.False(Sound.audiosource.mute);
@@ -314,13 +315,15 @@ public class BattleUiTests : EngineTest
 		Assert.True(Sound.buttonAudiosource.isPlaying);
 		EngineHost.Run(0.1f);
 		Assert.False(Sound.audiosource.mute);
-		Screen.fullScreen = true;
 		tk2dUIToggleButton screen = Toggle(hud.switchFullscreen, hud.gameObject, "OnClickSwitchScreenButton");
 		screen.IsOn = true;
+		Assert.Equal(new[] { 1920, 1080 }, new[] { Screen.width, Screen.height });
+		Assert.True(Screen.fullScreen);
+		screen.IsOn = false;
 		Assert.Equal(new[] { 953, 535 }, new[] { Screen.width, Screen.height });
 		Assert.False(Screen.fullScreen);
-		screen.IsOn = false;
-		Assert.Equal(new[] { 1024, 768 }, new[] { Screen.width, Screen.height });
+		screen.IsOn = true;
+		Assert.Equal(new[] { 1920, 1080 }, new[] { Screen.width, Screen.height });
 		Assert.True(Screen.fullScreen);
 	}
 
@@ -469,12 +472,11 @@ public class BattleUiTests : EngineTest
 		Toggle(BattleScene.Child("Sound", results.transform).AddComponent<tk2dUIToggleButton>(), results.gameObject, "OnClickSoundButton").IsOn = true;
 		EngineHost.Run(0.1f);
 		Assert.True(Sound.audiosource.mute);
-		Screen.fullScreen = true;
 		tk2dUIToggleButton screen = Toggle(results.button_fullscreen, results.gameObject, "OnClickSwitchScreenButton");
 		screen.IsOn = true;
-		Assert.Equal(new[] { 953, 536 }, new[] { Screen.width, Screen.height });
+		Assert.Equal(new[] { 1920, 1080 }, new[] { Screen.width, Screen.height });
 		screen.IsOn = false;
-		Assert.Equal(new[] { 1024, 768 }, new[] { Screen.width, Screen.height });
+		Assert.Equal(new[] { 953, 536 }, new[] { Screen.width, Screen.height });
 	}
 
 	// The show-buttons clip: its events fade the share and next buttons in, its curves turn their colliders on.
