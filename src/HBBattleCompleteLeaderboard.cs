@@ -114,6 +114,7 @@ public class HBBattleCompleteLeaderboard : MonoBehaviour {
 		Debug.Log("Internet "+_isActive);
 		if (_isActive) {
 			progress_loadingbar.ContinueProgressBarOne();
+			canStartCallbackTimer = true;
 			Singleton<HBSocialManagerSingleton>.Instance.GetAllLeaderboardScoreDetails();
 		} else {
 			button_close.SetActive(true);
@@ -135,7 +136,7 @@ public class HBBattleCompleteLeaderboard : MonoBehaviour {
 			callbacktimer = 0f;
 			
 			if (progress_loadingbar.gameObject.activeInHierarchy) {
-				progress_loadingbar.DecreaseProgressBar("NETWORK ERROR!", "ErrorInConnection", gameObject);
+				NetworkError();
 			}
 		}
 		
@@ -257,6 +258,7 @@ public class HBBattleCompleteLeaderboard : MonoBehaviour {
 	/// </summary>
 	private void GetForTopTenLeaderboard(string _sceneName) {
 		progress_loadingbar.ContinueProgressBarTwo();
+		canStartCallbackTimer = true;
 		
 		if (_sceneName == "elves") {
 			Singleton<HBSocialManagerSingleton>.Instance.GetLeaderboardScoresForLevel(3, elvesScoreLocal);
@@ -1142,7 +1144,7 @@ public class HBBattleCompleteLeaderboard : MonoBehaviour {
 	}
 	
 	/// <summary>
-	/// Called after the login attempt. FacebookLoginSuccess runs whatever the value of _isLoggedIn.
+	/// Called after the login attempt. FacebookLoginSuccess runs only when the login succeeded.
 	/// </summary>
 	public void FacebookLoginCallback(bool _isLoggedIn) {
 		isloggedIn = _isLoggedIn;
@@ -1150,7 +1152,9 @@ public class HBBattleCompleteLeaderboard : MonoBehaviour {
 	}
 	
 	private void FacebookCallbackFromProgress() {
-		FacebookLoginSuccess();
+		if (isloggedIn) {
+			FacebookLoginSuccess();
+		}
 		progress_loadingbar.gameObject.SetActive(false);
 	}
 	
@@ -1223,6 +1227,7 @@ public class HBBattleCompleteLeaderboard : MonoBehaviour {
 		Debug.Log("Internet "+_isActive);
 		if (_isActive) {
 			progress_loadingbar.ContinueProgressBarOne();
+			canStartCallbackTimer = true;
 			if (leaderboardButtonClicked == "elvesButton") {
 				Singleton<HBSocialManagerSingleton>.Instance.GetLeaderboardScoresForLevel(3, elvesScoreLocal);
 			} else if(leaderboardButtonClicked == "dwarvesButton") {
@@ -1408,8 +1413,13 @@ public class HBBattleCompleteLeaderboard : MonoBehaviour {
 				Debug.Log("SetProfile true");
 				url.LoadImageIntoTexture(texture);
 				_meshRender.renderer.material.mainTexture = texture;
+			} else {
+				Destroy(texture);
 			}
+		} else {
+			Destroy(texture);
 		}
+		url.Dispose();
 		
 		// Decremented on every path, even on errors and "ch" boards, so WaitTillImageLoad always
 		// ends.

@@ -605,9 +605,9 @@ public class HBMonoDevelopSingleton : Singleton<HBMonoDevelopSingleton>
 		}
 		else if(Application.loadedLevelName==HBTagManager.SceneName.levelComplete)
 		{
-			// A share that was still pending when login finished is posted now, and the flag is
+			// A share that was still pending when login succeeded is posted now, and the flag is
 			// cleared so the same share is not sent twice.
-			if(Singleton<HBMonoDevelopSingleton>.Instance.isFacebookSharingClicked)
+			if(_loggedIn && Singleton<HBMonoDevelopSingleton>.Instance.isFacebookSharingClicked)
 			{
 				string facebookShareString=GetLocalizationForShareScore(true);
 				// "n0" formats the score with group separators and no decimals, for example 12345

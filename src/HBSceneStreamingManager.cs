@@ -109,6 +109,7 @@ public class HBSceneStreamingManager : MonoBehaviour
 			Debug.LogError(stream.error);
 			streamingError += stream.error;
 			Singleton<HBMonoDevelopSingleton>.Instance.WaitingScreenActivate(true,"CONNECTION FAILED!\nREFRESH YOUR BROWSER.",1f);
+			stream.Dispose();
 			yield break;
 		}
 		
@@ -117,6 +118,7 @@ public class HBSceneStreamingManager : MonoBehaviour
 		// can be opened by name from then on.
 		stream.assetBundle.LoadAll();
 		currentAssetBundle = stream.assetBundle;
+		stream.Dispose();
 		currentStreamingState = StreamingState.Done;
 		
 		yield return null;

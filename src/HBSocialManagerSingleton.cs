@@ -12,7 +12,7 @@ public class HBSocialManagerSingleton : Singleton<HBSocialManagerSingleton>
 	//String Variable For server Connection
 	private int userID;
 	public string location;
-	private string ServerBaseURL = "http://battle.example/API/index.php?";
+	private string ServerBaseURL = "https://battle.example/API/index.php?";
 	private string ApplicationKey = "YOUR_APPLICATION_KEY";
 	public string accessToken = string.Empty;
 
@@ -131,6 +131,15 @@ public class HBSocialManagerSingleton : Singleton<HBSocialManagerSingleton>
 	//Call back from Facebook API
 	private void FacebookAPICallback(FBResult inFBAPIResult)
 	{
+		if (inFBAPIResult.Error != null)
+		{
+			HBProgressiveLoadingBar sceneMan = UnityEngine.Object.FindObjectOfType<HBProgressiveLoadingBar> ();
+			if(sceneMan.gameObject.activeInHierarchy)
+			{
+				sceneMan.DecreaseProgressBar("ServerError","FacebookCallbackDeActiveObject" , sceneMan.gameObject);
+			}
+			return;
+		}
 		IDictionary resultDict = (IDictionary) MiniJSONHobbit3.Json.Deserialize(inFBAPIResult.Text);
 		
 		string userFBID = (string)resultDict["id"];
@@ -450,7 +459,7 @@ public class HBSocialManagerSingleton : Singleton<HBSocialManagerSingleton>
 			}
 			else
 			{
-				if(resultDict["error"] == "not logged in")
+				if(resultDict["error"] as string == "not logged in")
 				{
 					
 				}

@@ -2,7 +2,9 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
+using System.Net;
 using System.Net.Http;
+using System.Net.Sockets;
 using System.Reflection;
 using System.Text.Json.Nodes;
 using UnityEngine;
@@ -325,6 +327,18 @@ public class SocialAndServerTests : EngineTest
 		BattleScene.Tap(board.button_close.transform);
 		EngineHost.Step(1f / 60f);
 		Assert.Equal("MainMenu", Application.loadedLevelName);
+
+		// A server that takes the requests and never answers: the board gives up after 20 s.
+		TcpListener silent = new TcpListener(IPAddress.Loopback, 0);
+		silent.Start();
+		Environment.SetEnvironmentVariable("WWW_REDIRECT", "http://127.0.0.1:" + ((IPEndPoint)silent.LocalEndpoint).Port);
+		Application.LoadLevel("LevelComplete");
+		EngineHost.Step(1f / 60f);
+		board.SendMessage("LoadLeaderboard", true);
+		EngineHost.Run(21f);
+		Assert.True(board.progress_loadingbar.errorInConnection.gameObject.activeSelf);
+		Assert.True(board.button_close.activeSelf);
+		silent.Stop();
 	}
 
 	HBSceneStreamingManager Streaming()

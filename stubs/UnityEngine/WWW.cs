@@ -7,7 +7,7 @@ using System.Threading.Tasks;
 
 namespace UnityEngine
 {
-	public class WWW
+	public class WWW : IDisposable
 	{
 		static readonly HttpClient client = new HttpClient();
 		volatile bool done;
@@ -66,6 +66,7 @@ namespace UnityEngine
 		public string text { get { return done ? Encoding.UTF8.GetString(data) : ""; } }
 		public AssetBundle assetBundle { get { if (bundle == null && done && err == null) bundle = new AssetBundle(data); return bundle; } }
 		public void LoadImageIntoTexture(Texture2D tex) { tex.LoadImage(bytes); }
+		public void Dispose() { data = null; }
 
 		public static WWW LoadFromCacheOrDownload(string url, int version) { return new WWW(url); }
 		public static string EscapeURL(string s) { return Uri.EscapeDataString(s).Replace("%20", "+"); }
