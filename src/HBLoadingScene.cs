@@ -2,6 +2,7 @@ using UnityEngine;
 using System.Collections;
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 
 ///<summary>
 /// This game object is to manage the triggers and states in the loading scene
@@ -642,10 +643,10 @@ public class HBLoadingScene : MonoBehaviour
         EasyFontTextMesh _missionDescription = null;
         _missionDescription = missionDescriptionMobile;
         _missionDescription.Text = _text;
-        // Size and linespacing are stored as strings and parsed with the current culture, so a
-        // decimal comma locale can parse them differently.
-        _missionDescription.Size = float.Parse((string)missionDescriptionValue["size"]);
-        _missionDescription.LineSpacing = float.Parse((string)missionDescriptionValue["linespacing"]);
+        // Size and linespacing are stored as strings with a decimal point, read the same in every
+        // culture.
+        _missionDescription.Size = float.Parse((string)missionDescriptionValue["size"], CultureInfo.InvariantCulture);
+        _missionDescription.LineSpacing = float.Parse((string)missionDescriptionValue["linespacing"], CultureInfo.InvariantCulture);
         _missionDescription.FontColorTop = (Color)Singleton<HBMonoDevelopSingleton>.Instance.ParseColor32((string)missionDescriptionValue["colorTop"]);
     }
 
@@ -686,8 +687,8 @@ public class HBLoadingScene : MonoBehaviour
         }
 
         gameplayMissionText.Text = _text1;
-        gameplayMissionText.Size = float.Parse((string)gameStartvalue["size"]);
-        gameplayMissionText.LineSpacing = float.Parse((string)gameStartvalue["linespacing"]);
+        gameplayMissionText.Size = float.Parse((string)gameStartvalue["size"], CultureInfo.InvariantCulture);
+        gameplayMissionText.LineSpacing = float.Parse((string)gameStartvalue["linespacing"], CultureInfo.InvariantCulture);
         gameplayMissionText.FontColorTop = (Color)Singleton<HBMonoDevelopSingleton>.Instance.ParseColor32((string)gameStartvalue["colorTop"]);
     }
 
@@ -758,7 +759,7 @@ public class HBLoadingScene : MonoBehaviour
         IDictionary characters = characterVariationKey[characterkey] as IDictionary;
 
         _charactername.Text = Singleton<HBMonoDevelopSingleton>.Instance.UppercaseWholeString((string)characters["label"]);
-        _charactername.Size = float.Parse((string)characters["size"]);
+        _charactername.Size = float.Parse((string)characters["size"], CultureInfo.InvariantCulture);
 
         // Any "colorstyle" other than "single" or "gradient" leaves the fill style and colours
         // unchanged.

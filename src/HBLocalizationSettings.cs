@@ -1,5 +1,6 @@
 using System;
 using System.Collections;
+using System.Globalization;
 using UnityEngine;
 
 /// <summary>
@@ -191,8 +192,8 @@ public class HBLocalizationSettings : MonoBehaviour
 			uppercaseWholeString = uppercaseWholeString.Replace("\\N", "\n");
 		}
 		this.script_EasyFont.Text = uppercaseWholeString;
-		this.script_EasyFont.Size = float.Parse((string)arg2["size"]);
-		this.script_EasyFont.LineSpacing = float.Parse((string)arg2["linespacing"]);
+		this.script_EasyFont.Size = float.Parse((string)arg2["size"], CultureInfo.InvariantCulture);
+		this.script_EasyFont.LineSpacing = float.Parse((string)arg2["linespacing"], CultureInfo.InvariantCulture);
 		// A text faded to half alpha or less before the reload is kept transparent after the new
 		// colours are applied, so hidden texts stay hidden.
 		bool flag = false;
@@ -307,8 +308,8 @@ public class HBLocalizationSettings : MonoBehaviour
 			uppercaseWholeString = uppercaseWholeString.Replace("\\N", "\n");
 		}
 		this.script_EasyFont.Text = uppercaseWholeString;
-		this.script_EasyFont.Size = float.Parse((string)arg2["size"]);
-		this.script_EasyFont.LineSpacing = float.Parse((string)arg2["linespacing"]);
+		this.script_EasyFont.Size = float.Parse((string)arg2["size"], CultureInfo.InvariantCulture);
+		this.script_EasyFont.LineSpacing = float.Parse((string)arg2["linespacing"], CultureInfo.InvariantCulture);
 		this.script_EasyFont.FontColorTop = Singleton<HBMonoDevelopSingleton>.Instance.ParseColor32((string)arg2["colorTop"]);
 	}
 
@@ -344,8 +345,8 @@ public class HBLocalizationSettings : MonoBehaviour
 			uppercaseWholeString = uppercaseWholeString.Replace("\\N", "\n");
 		}
 		this.script_EasyFont.Text = uppercaseWholeString;
-		this.script_EasyFont.Size = float.Parse((string)arg["size"]);
-		this.script_EasyFont.LineSpacing = float.Parse((string)arg["linespacing"]);
+		this.script_EasyFont.Size = float.Parse((string)arg["size"], CultureInfo.InvariantCulture);
+		this.script_EasyFont.LineSpacing = float.Parse((string)arg["linespacing"], CultureInfo.InvariantCulture);
 		this.script_EasyFont.FontColorTop = Singleton<HBMonoDevelopSingleton>.Instance.ParseColor32((string)arg["colorTop"]);
 	}
 

@@ -411,8 +411,8 @@ public class HBMonoDevelopSingleton : Singleton<HBMonoDevelopSingleton>
 
 		rankFont.Text=Singleton<HBMonoDevelopSingleton>.Instance.UppercaseWholeString((string) rankingretriveDict["label"]);
 
-		rankFont.Size=float.Parse((string) rankingretriveDict["size"]);
-		rankFont.LineSpacing=float.Parse((string) rankingretriveDict["linespacing"]);
+		rankFont.Size=float.Parse((string) rankingretriveDict["size"], System.Globalization.CultureInfo.InvariantCulture);
+		rankFont.LineSpacing=float.Parse((string) rankingretriveDict["linespacing"], System.Globalization.CultureInfo.InvariantCulture);
 		// Any colorstyle other than "single" or "gradient" leaves the font's fill style and colors
 		// as they were.
 		if((string) rankingretriveDict["colorstyle"]=="single")

@@ -403,9 +403,8 @@ public class HBOnPauseMenu : MonoBehaviour
 		IDictionary selectedCharacter = charactergroup[characterkey] as IDictionary;
 		// The label is always shown uppercase, whatever case it has in the data.
 		_charactername.Text = Singleton<HBMonoDevelopSingleton>.Instance.UppercaseWholeString((string)selectedCharacter["label"]);
-		// Size is stored as a string. float.Parse uses the current culture, so a decimal value
-		// depends on the device's number format.
-		_charactername.Size = float.Parse((string)selectedCharacter["size"]);
+		// Size is stored as a string with a decimal point, read the same in every culture.
+		_charactername.Size = float.Parse((string)selectedCharacter["size"], System.Globalization.CultureInfo.InvariantCulture);
 		// Only "single" and "gradient" are recognised. Any other style keeps the mesh's existing
 		// fill colours.
 		if ((string)selectedCharacter ["colorstyle"] == "single") {

@@ -648,7 +648,7 @@ public class HBPlayerIndicator : MonoBehaviour {
         IDictionary charactervariations = langDict["charactervariations"] as IDictionary;
         IDictionary characterdetails = charactervariations[characterkey] as IDictionary;
         playername.Text = Singleton<HBMonoDevelopSingleton>.Instance.UppercaseWholeString((string)characterdetails["label"]);
-        playername.Size  = float.Parse((string)characterdetails["size"]);
+        playername.Size  = float.Parse((string)characterdetails["size"], System.Globalization.CultureInfo.InvariantCulture);
         // Colour styles other than "single" or "gradient" leave the label colours unchanged.
         if((string)characterdetails["colorstyle"] == "single") {
             playername.FillColorStyle = EasyFontTextMesh.FILL_COLOR_STYLE.single;

@@ -1,5 +1,6 @@
 using System;
 using System.Collections;
+using System.Globalization;
 using UnityEngine;
 using Xunit;
 
@@ -85,7 +86,9 @@ public class LocalizationAndSettingsTests : EngineTest
 		fr["colorstyle"] = "gradient";
 		fr["colorTop"] = "(255,0,0,255)";
 		fr["colorButtom"] = "(0,0,255,255)";
-		ChangeLanguage("FR");
+		CultureInfo culture = CultureInfo.CurrentCulture;
+		CultureInfo.CurrentCulture = new CultureInfo("de-DE"); // a decimal comma: the data's points still read as points
+		try { ChangeLanguage("FR"); } finally { CultureInfo.CurrentCulture = culture; }
 		Assert.Equal("LES NAINS\nUNIS", text.Text);
 		Assert.Equal(30f, text.Size);
 		Assert.Equal(1.5f, text.LineSpacing);
@@ -171,10 +174,19 @@ public class LocalizationAndSettingsTests : EngineTest
 
 		HBLocalizationSettings settings = start.GetComponent<HBLocalizationSettings>();
 		game.sceneToLoad = HBTagManager.SceneName.orcLevel;
-		settings.SetGameplayMission();
-		Assert.Equal("DEFEAT THE FREE PEOPLES!", start.Text);
-		Assert.Equal(40f, start.Size);
-		settings.DescriptionLocalization();
+		Entry("EN", "character", "gameStartDescription", "orcs")["size"] = "40.5";
+		Entry("EN", "character", "missionDescription", "orcs")["linespacing"] = "1.25";
+		CultureInfo culture = CultureInfo.CurrentCulture;
+		CultureInfo.CurrentCulture = new CultureInfo("de-DE"); // a decimal comma
+		try
+		{
+			settings.SetGameplayMission();
+			Assert.Equal("DEFEAT THE FREE PEOPLES!", start.Text);
+			Assert.Equal(40.5f, start.Size);
+			settings.DescriptionLocalization();
+			Assert.Equal(1.25f, start.LineSpacing);
+		}
+		finally { CultureInfo.CurrentCulture = culture; }
 		Assert.Equal("LEAD THE ORCS INTO BATTLE.\nHOLD THE LINE AGAINST THE FREE PEOPLES.", start.Text);
 		game.sceneToLoad = HBTagManager.SceneName.humanLevel;
 		settings.DescriptionLocalization();
