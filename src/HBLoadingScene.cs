@@ -365,10 +365,9 @@ public class HBLoadingScene : MonoBehaviour
         // This must run after the gameplay scene has loaded, because it looks up the "GameplayUI"
         // tagged object from that scene. The object keeps this loading screen alive across the
         // load through DontDestroyOnLoad.
+        yield return sceneLoadingOperation;
         GetGameplaySceneObject();
         ShowPlayButton();
-
-        yield return sceneLoadingOperation;
 
     }
 
