@@ -457,11 +457,11 @@ public class HBMonoDevelopSingleton : Singleton<HBMonoDevelopSingleton>
 	//to Check whether the device is an iPhone 4 or not
 	public bool CheckNotCompatibleDevice()
 	{
-		// Matches the device name that Unity reports. Some names must match exactly and others
-		// only need to contain the text, so a name like "iPhone 4S" is caught by Contains("iPhone
-		// 4") only through the "iPhone 3" or "iPhone4" checks, if they apply.
+		// Matches the hardware model that Unity reports, not the name the user gave the device.
+		// Some models must match exactly and others only need to contain the text, so "iPhone3,1"
+		// is caught by Contains("iPhone3").
 		bool notCompatible=false;
-		string deviceName=SystemInfo.deviceName;
+		string deviceName=SystemInfo.deviceModel;
 
 		if(deviceName.Equals("iPhone 4"))
 		{

@@ -3,6 +3,7 @@ namespace UnityEngine
 {
 	public static class SystemInfo
 	{
-		public static string deviceName { get { return System.Environment.MachineName; } }
+		// The hardware model, not the name the user gave the machine; this host is a desktop PC.
+		public static string deviceModel { get { return "PC"; } }
 	}
 }
