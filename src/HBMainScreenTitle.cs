@@ -96,6 +96,9 @@ public class HBMainScreenTitle : MonoBehaviour {
 
 	void LoadBytesImages(string imageName) {
 		TextAsset  asset = Resources.Load(imageName) as TextAsset;
+		if (imageTexture != null) {
+			Destroy(imageTexture );
+		}
 		// LoadImage resizes the texture to the decoded image, so 1024x768 is only an initial size.
 		imageTexture = new Texture2D (1024,768,TextureFormat.ARGB32,false);
 		imageTexture.LoadImage (asset.bytes);

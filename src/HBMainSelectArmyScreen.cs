@@ -212,9 +212,10 @@ public class HBMainSelectArmyScreen : MonoBehaviour {
 	}
 
 	void CloseScreen() {
-		// The counter is cleared in case the screen closes before all fade-in callbacks have
+		// The counters are cleared in case the screen closes before all fade-in callbacks have
 		// arrived.
 		countCallbackStart = 0;
+		countCallback = 0;
 		// A back press returns to the main screen. An army choice loads the loading scene, which
 		// uses the sceneToLoad set on selection.
 		if (isBackButtonClicked) {

@@ -89,9 +89,7 @@ public class HBProgressiveLoadingBar : MonoBehaviour
 		{
 			return;
 		}
-		// Steps Two and Final use progressTimeOne, so progressTimeTwo and progressTimeFinal have
-		// no effect here.
-		base.StartCoroutine(this.WaitForPreviousProgressToComplete(this.progressbar.Value, 0.8f, this.progressTimeOne));
+		base.StartCoroutine(this.WaitForPreviousProgressToComplete(this.progressbar.Value, 0.8f, this.progressTimeTwo));
 	}
 
 	/// <summary>
@@ -106,7 +104,7 @@ public class HBProgressiveLoadingBar : MonoBehaviour
 		}
 		this.callbackObject = _callbackObject;
 		this.callbackMethod = _method;
-		base.StartCoroutine(this.WaitForPreviousProgressToComplete(this.progressbar.Value, 1f, this.progressTimeOne));
+		base.StartCoroutine(this.WaitForPreviousProgressToComplete(this.progressbar.Value, 1f, this.progressTimeFinal));
 	}
 
 	public void DecreaseProgressBar(string _error, string _method, GameObject _callbackObject)
