@@ -117,6 +117,10 @@ public class TroopsBaker : MonoBehaviour
 		// Check if the gameObject is not null
 		if(_bakedGameObject != null)
 		{
+			// take its two soldiers out of the combined mesh before the troop goes
+			HBBackgroundFightController bgTroops = _bakedGameObject.gameObject.GetComponent<HBBackgroundFightController>();
+			_bakedGameObject.meshBakerFactory.AddDeleteGameObjects(null, new GameObject[] { bgTroops.rendererSoldierA.gameObject, bgTroops.rendererSoldierB.gameObject });
+			_bakedGameObject.meshBakerFactory.Apply(true, true, true, false, true, false, false, false, true, null);
 			Destroy(_bakedGameObject.gameObject);  
 			
 			if (_bakedGameObject.meshBakerFactory.meshCombiner.GetObjectsInCombined().Count == 0 )
@@ -124,9 +128,11 @@ public class TroopsBaker : MonoBehaviour
 				ToggleMeshBakerState(_bakedGameObject.meshBakerFactory , false);
 				if (_bakedGameObject.meshBakerFactory)
 				{
+					meshBakerList.Remove(_bakedGameObject.meshBakerFactory);
 					Destroy(_bakedGameObject.meshBakerFactory.gameObject);     
 				}
 			}
+			returnValue = true;
 		}
 		
 		return returnValue;
@@ -150,7 +156,15 @@ public class TroopsBaker : MonoBehaviour
 		}
 		
 		//clearing 
-		meshBakerList = null;
+		meshBakerList = new List<MB2_MeshBaker>();
+		
+		foreach(BakedGameObject bakedObject in bakedGameObjectList)
+		{
+			Destroy(bakedObject.gameObject);  
+		}
+		
+		bakedGameObjectList = new List<BakedGameObject>();  //clearing the list 
+		usedTroopsCounter = 0;  
 	}
 
 

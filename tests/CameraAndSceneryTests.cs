@@ -297,16 +297,23 @@ public class CameraAndSceneryTests : EngineTest
 		Assert.Same(made[0], first.meshBakerFactory);
 		Assert.True(made[0].meshCombiner.targetRenderer.enabled);
 
-		// Removed: the troop goes, its baker (still holding others) stays.
+		// Removed: the troop goes, its soldiers leave the combined mesh, its baker (still holding others) stays.
 		manager.DestroyGameObjectFromFactory(human, first);
 		EngineHost.Step(0.02f);
 		Assert.True(first.gameObject == null && made[0] != null);
+		Assert.Equal(278, made[0].meshCombiner.GetObjectsInCombined().Count);
 
 		// All removed: every baker and its combined mesh go.
 		manager.DestroyAllTroopsofType(human);
 		EngineHost.Step(0.02f);
 		Assert.Empty(Bakers(bakers));
 		Assert.All(made, b => Assert.True(b == null && b.resultSceneObject == null));
+
+		// The troops go with them; a troop asked for afterwards is a fresh one in a new baker.
+		Assert.Equal(1, troops.childCount);
+		BakedGameObject again = manager.InstantiateFromFactory(human, Vector3.zero);
+		Assert.Equal("Human_0", again.gameObject.name);
+		Assert.Same(Bakers(bakers)[0], again.meshBakerFactory);
 	}
 
 	[Fact]
@@ -333,6 +340,11 @@ public class CameraAndSceneryTests : EngineTest
 		Assert.Equal("Human_140", extra.gameObject.name);
 		Assert.Same(made[1], extra.meshBakerFactory);
 		Assert.True(made[1].meshCombiner.GetObjectsInCombined().Count == 2 && Bakers(bakers).Count == 2);
+
+		// Removing the only troop of a baker removes that baker too.
+		manager.DestroyGameObjectFromFactory(human, extra);
+		EngineHost.Step(0.02f);
+		Assert.True(made[1] == null && Bakers(bakers).Count == 1);
 	}
 
 	// ---- Job 24: controls help overlay ----
