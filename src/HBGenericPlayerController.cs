@@ -151,7 +151,7 @@ public class HBGenericPlayerController : MonoBehaviour
 	public bool DoSpecialAttack {
 		get { return doSpecialAttack; }
 		set {
-			doSpecialAttack = true;
+			doSpecialAttack = value;
 		}
 	}
 
@@ -399,18 +399,15 @@ public class HBGenericPlayerController : MonoBehaviour
 			doUsePrimWeapon = false;
 		}
 
-		// The special attack flag is cleared once the state starts leaving, but the weapons are
-		// only reset when the clip is past 70% of its length. A transition that starts earlier
-		// leaves isSpecialAttackCalled set.
+		// Once the special attack state starts leaving, at any point of its clip, the flag is
+		// cleared, the weapons are reset and hits on the player count again.
 		if (player_animator.IsInTransition (0) && player_animstateInfo.IsTag ("SpecialAttackSword")) {
 			player_animator.SetBool ("SpecialAttackSword", false);
-			if (player_animstateInfo.normalizedTime > 0.7f) {
-				swordCollider.transform.GetComponent<HBWeaponSword> ().OnSpecialAttackDeActive ();
-				if (secondSwordCollider) {
-					secondSwordCollider.transform.GetComponent<HBWeaponSword> ().OnSpecialAttackDeActive ();
-				}
-				isSpecialAttackCalled = false;
-			} 
+			swordCollider.transform.GetComponent<HBWeaponSword> ().OnSpecialAttackDeActive ();
+			if (secondSwordCollider) {
+				secondSwordCollider.transform.GetComponent<HBWeaponSword> ().OnSpecialAttackDeActive ();
+			}
+			isSpecialAttackCalled = false;
 		}
 
 		// Any state tagged Hit consumes the hit request, so the hit animation plays once and does

@@ -230,6 +230,17 @@ public class FightTests : EngineTest
 		Step();
 		Assert.False(anim.GetBool("SpecialAttackSword") || c.isSpecialAttackCalled);
 		Assert.Equal(1.2f, sword.specialSwordExtraSize.size.y, 3);
+
+		// One left early, at half its clip, ends too: the blade shrinks back and blows hurt again.
+		EngineHost.SetAnimatorState(anim, "Idle", "Idle", 0f);
+		c.DoSpecialAttackAnimation(10);
+		Step();
+		EngineHost.SetAnimatorState(anim, "SpecialAttack", "SpecialAttackSword", 0.5f, true);
+		Step();
+		EngineHost.SetAnimatorState(anim, "Idle", "Idle", 0f);
+		Assert.Equal(1.2f, sword.specialSwordExtraSize.size.y, 3);
+		Swing(Blade(foe));
+		Assert.Equal(95f, Health(me));
 	}
 
 	[Fact]
