@@ -686,7 +686,7 @@ public class HBResultScreen : MonoBehaviour
 		int bestscore=0;
 
 		int finalscore = Singleton<HBMonoDevelopSingleton>.Instance.overallscore;
-		finalscore += Mathf.FloorToInt(Singleton<HBMonoDevelopSingleton>.Instance.remainingHealth * 100.0f);
+		finalscore += Mathf.FloorToInt(Singleton<HBMonoDevelopSingleton>.Instance.remainingHealth/Singleton<HBMonoDevelopSingleton>.Instance.actualTotalHealth *100) * 100;
 
 		// A battle at or over the time limit gets no time bonus, so the bonus is never negative.
 		if(Singleton<HBMonoDevelopSingleton>.Instance.totalTimePlayed<=_maxTotalTime)
