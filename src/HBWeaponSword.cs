@@ -348,6 +348,7 @@ public class HBWeaponSword : MonoBehaviour
 					Debug.Log(hitCollider.tag);
 					GameObject sparkEffect=new GameObject("HitCollider");
 					sparkEffect.transform.position=collider.ClosestPointOnBounds(hitCollider.transform.position);
+					Destroy(sparkEffect);
 
 				}
 				
