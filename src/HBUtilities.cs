@@ -4,11 +4,10 @@ public class HBUtilities  {
 	
 	/// <summary>
 	/// Returns the angle between the two directions in degrees, signed by which side of
-	/// referenceForward anewDirection lies around the world up axis.
+	/// referenceForward newDirection lies around the world up axis.
 	/// </summary>
-	public static float AngleBetweenTwoVectors(Vector3 referenceForward, Vector3 anewDirection){
+	public static float AngleBetweenTwoVectors(Vector3 referenceForward, Vector3 newDirection){
 		Vector3 referenceRight = Vector3.Cross(Vector3.up, referenceForward);
-		Vector3 newDirection = anewDirection;
 		float angle = Vector3.Angle(newDirection, referenceForward);
 		float sign = Mathf.Sign(Vector3.Dot (newDirection, referenceRight));
 		float finalAngle = sign * angle;
