@@ -5,10 +5,6 @@ public class HBSubSpawnPoint : MonoBehaviour
     private float lastSpawnTime;
     private bool isFirstTime = true;
 
-    public HBSubSpawnPoint()
-    {
-    }
-
     public void Spawn()
     {
         lastSpawnTime = Time.time;  
