@@ -175,7 +175,7 @@ public class CameraAndSceneryTests : EngineTest
 		Facing(new Vector3(10, 160, 0), cam.transform);
 	}
 
-	// ---- Job 22: victory celebration ----
+	// ---- Victory celebration ----
 
 	static Animator Celebrant(Transform group, string name, float x, bool hero, int winType)
 	{
@@ -240,7 +240,7 @@ public class CameraAndSceneryTests : EngineTest
 		Assert.Equal(2, fighters[2].GetInteger("VictoryType"));
 	}
 
-	// ---- Job 23: background troops ----
+	// ---- Background troops ----
 
 	// A hidden troop template (two fighting soldiers), a hidden original baker under "Bakers", and the manager.
 	static MeshBakerManager TroopScene(out Transform troops, out Transform bakers)
@@ -347,7 +347,7 @@ public class CameraAndSceneryTests : EngineTest
 		Assert.True(made[1] == null && Bakers(bakers).Count == 1);
 	}
 
-	// ---- Job 24: controls help overlay ----
+	// ---- Controls help overlay ----
 
 	// Marks the spawned characters.
 	public class SpawnedCharacter : MonoBehaviour
