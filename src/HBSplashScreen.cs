@@ -9,14 +9,13 @@ public class HBSplashScreen : MonoBehaviour
 		Singleton<HBMonoDevelopSingleton>.Instance.GetLocalizationRootDictionary();
 		// The first launch wipes all saved prefs once; the marker key set next stops it happening
 		// again.
-		bool flag = PlayerPrefs.HasKey("DeleteAllPrefs");
-		if (!flag)
+		if (!PlayerPrefs.HasKey("DeleteAllPrefs"))
 		{
 			PlayerPrefs.DeleteAll();
 		}
 		PlayerPrefs.SetInt("DeleteAllPrefs", 1);
 		tk2dSystem.CurrentPlatform = "4x";
-		base.StartCoroutine(this.LoadMainMenuScene());
+		StartCoroutine(this.LoadMainMenuScene());
 	}
 
 	private IEnumerator LoadMainMenuScene()
