@@ -16,9 +16,8 @@ public class HBWaitingScreen : MonoBehaviour
 
 	private void Start()
 	{
-		Vector3 vector = new Vector3(0f, 0f, 360f);
 		Hashtable hashtable = new Hashtable();
-		hashtable["amount"] = vector;
+		hashtable["amount"] = new Vector3(0f, 0f, 360f);
 		hashtable["z"] = 358;
 		// iTween reads lower-case keys, so this "Time" entry may not set the duration.
 		hashtable["Time"] = 3000;
@@ -41,7 +40,7 @@ public class HBWaitingScreen : MonoBehaviour
 		if (this.activeTimer >= 10f)
 		{
 			this.activeTimer = 0f;
-			UnityEngine.Object.Destroy(base.gameObject);
+			UnityEngine.Object.Destroy(gameObject);
 		}
 	}
 
