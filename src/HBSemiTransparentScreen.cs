@@ -15,9 +15,9 @@ public class HBSemiTransparentScreen : MonoBehaviour
 	/// </summary>
 	private void OnEnable()
 	{
-		Vector3 one = Vector3.one;
-		one.x = 2500f;
-		one.y = 2500f;
-		base.transform.localScale = one;
+		Vector3 scale = Vector3.one;
+		scale.x = 2500f;
+		scale.y = 2500f;
+		transform.localScale = scale;
 	}
 }
