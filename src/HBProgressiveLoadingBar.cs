@@ -43,11 +43,11 @@ public class HBProgressiveLoadingBar : MonoBehaviour
 
 	public void StartProgressBar()
 	{
-		base.gameObject.SetActive(true);
+		gameObject.SetActive(true);
 		this.progressbar.Value = 0f;
-		iTween.Stop(base.gameObject);
+		iTween.Stop(gameObject);
 		// Stopping first keeps an earlier tween from fighting this one over the bar value.
-		iTween.ValueTo(base.gameObject, this.GetValueToHashtable(0f, 0.1f, this.progressTime));
+		iTween.ValueTo(gameObject, this.GetValueToHashtable(0f, 0.1f, this.progressTime));
 	}
 
 	/// <summary>
@@ -69,27 +69,27 @@ public class HBProgressiveLoadingBar : MonoBehaviour
 		{
 			yield return new WaitForSeconds(0.1f);
 		}
-		iTween.Stop(base.gameObject);
-		iTween.ValueTo(base.gameObject, this.GetValueToHashtable(this.progressbar.Value, _to, _time));
+		iTween.Stop(gameObject);
+		iTween.ValueTo(gameObject, this.GetValueToHashtable(this.progressbar.Value, _to, _time));
 		yield break;
 	}
 
 	public void ContinueProgressBarOne()
 	{
-		if (!base.gameObject.activeInHierarchy)
+		if (!gameObject.activeInHierarchy)
 		{
 			return;
 		}
-		base.StartCoroutine(this.WaitForPreviousProgressToComplete(this.progressbar.Value, 0.3f, this.progressTimeOne));
+		StartCoroutine(this.WaitForPreviousProgressToComplete(this.progressbar.Value, 0.3f, this.progressTimeOne));
 	}
 
 	public void ContinueProgressBarTwo()
 	{
-		if (!base.gameObject.activeInHierarchy)
+		if (!gameObject.activeInHierarchy)
 		{
 			return;
 		}
-		base.StartCoroutine(this.WaitForPreviousProgressToComplete(this.progressbar.Value, 0.8f, this.progressTimeTwo));
+		StartCoroutine(this.WaitForPreviousProgressToComplete(this.progressbar.Value, 0.8f, this.progressTimeTwo));
 	}
 
 	/// <summary>
@@ -98,18 +98,18 @@ public class HBProgressiveLoadingBar : MonoBehaviour
 	/// </summary>
 	public void ContinueProgressBarFinal(string _method, GameObject _callbackObject)
 	{
-		if (!base.gameObject.activeInHierarchy)
+		if (!gameObject.activeInHierarchy)
 		{
 			return;
 		}
 		this.callbackObject = _callbackObject;
 		this.callbackMethod = _method;
-		base.StartCoroutine(this.WaitForPreviousProgressToComplete(this.progressbar.Value, 1f, this.progressTimeFinal));
+		StartCoroutine(this.WaitForPreviousProgressToComplete(this.progressbar.Value, 1f, this.progressTimeFinal));
 	}
 
 	public void DecreaseProgressBar(string _error, string _method, GameObject _callbackObject)
 	{
-		if (!base.gameObject.activeInHierarchy)
+		if (!gameObject.activeInHierarchy)
 		{
 			return;
 		}
@@ -117,7 +117,7 @@ public class HBProgressiveLoadingBar : MonoBehaviour
 		this.ConnectionError(_error);
 		this.callbackObject = _callbackObject;
 		this.callbackMethod = _method;
-		base.StartCoroutine(this.WaitForPreviousProgressToComplete(this.progressbar.Value, 0f, this.progressTimeDecrease));
+		StartCoroutine(this.WaitForPreviousProgressToComplete(this.progressbar.Value, 0f, this.progressTimeDecrease));
 	}
 
 	private void ConnectionError(string errorType)
@@ -142,7 +142,7 @@ public class HBProgressiveLoadingBar : MonoBehaviour
 	{
 		this.isProgressStarted = false;
 		this.callbackObject.SendMessage(this.callbackMethod);
-		base.gameObject.SetActive(false);
+		gameObject.SetActive(false);
 	}
 
 	private void OnCompleteDecreaseProgressBar()
@@ -169,31 +169,31 @@ public class HBProgressiveLoadingBar : MonoBehaviour
 		hashtable["to"] = _to;
 		hashtable["time"] = _time;
 		hashtable["onupdate"] = "ProgressBarValue";
-		hashtable["onupdatetarget"] = base.gameObject;
+		hashtable["onupdatetarget"] = gameObject;
 		hashtable["ignoretimescale"] = true;
 		// The target value selects the completion handler: exactly 0 means error, exactly 1 means
 		// finished.
 		if (_to == 0f)
 		{
 			hashtable["oncomplete"] = "OnCompleteDecreaseProgressBar";
-			hashtable["oncompletetarget"] = base.gameObject;
+			hashtable["oncompletetarget"] = gameObject;
 		}
 		else if (_to == 1f)
 		{
 			hashtable["oncomplete"] = "OnCompleteFinalProgressBar";
-			hashtable["oncompletetarget"] = base.gameObject;
+			hashtable["oncompletetarget"] = gameObject;
 		}
 		else
 		{
 			hashtable["oncomplete"] = "OnCompleteProgressBar";
-			hashtable["oncompletetarget"] = base.gameObject;
+			hashtable["oncompletetarget"] = gameObject;
 		}
 		return hashtable;
 	}
 
 	private void FacebookCallbackDeActiveObject()
 	{
-		base.gameObject.SetActive(false);
+		gameObject.SetActive(false);
 	}
 
 	private void OnDisable()
