@@ -35,46 +35,46 @@ public class HBFadeControl : MonoBehaviour
 	{
 		if(sprite_AllSprite.Length > 0)
 		{
-			foreach(tk2dSprite _temp1 in sprite_AllSprite)
+			foreach(tk2dSprite sprite in sprite_AllSprite)
 			{
-				_temp1.SetSpriteColorAlpha(_value);
+				sprite.SetSpriteColorAlpha(_value);
 			}
 		}
 
 		if(text_AllFonts.Length > 0)
 		{
-			foreach(EasyFontTextMesh _temp1 in text_AllFonts)
+			foreach(EasyFontTextMesh text in text_AllFonts)
 			{
-				_temp1.SetEasyFontColorAlpha(_value);
+				text.SetEasyFontColorAlpha(_value);
 				
-				if(_temp1.EnableOutline)
+				if(text.EnableOutline)
 				{
-					_temp1.SetEasyFontOutlineColorAlpha(_value);
+					text.SetEasyFontOutlineColorAlpha(_value);
 				}
 			}
 		}
 
 		if(material_AllMat.Length > 0)
 		{
-			foreach(MeshRenderer _temp1 in material_AllMat)
+			foreach(MeshRenderer meshRenderer in material_AllMat)
 			{
-				_temp1.material.SetMaterialColorAlpha(_value);
+				meshRenderer.material.SetMaterialColorAlpha(_value);
 			}
 		}
 		
 		
 		if(slicedSprite_AllSprite.Length > 0)
 		{
-			foreach(tk2dSlicedSprite _temp1 in slicedSprite_AllSprite)
+			foreach(tk2dSlicedSprite slicedSprite in slicedSprite_AllSprite)
 			{
-				_temp1.SetSlicedSpriteColorAlpha(_value);
+				slicedSprite.SetSlicedSpriteColorAlpha(_value);
 			}
 		}
 		if(radialSprite_AllSprite.Length > 0)
 		{
-			foreach(tk2dRadialSprite _temp1 in radialSprite_AllSprite)
+			foreach(tk2dRadialSprite radialSprite in radialSprite_AllSprite)
 			{
-				_temp1.SetRadialSpriteColorAlpha(_value);
+				radialSprite.SetRadialSpriteColorAlpha(_value);
 			}
 		}
 		
