@@ -103,28 +103,28 @@ public class HBSocialManagerSingleton : Singleton<HBSocialManagerSingleton>
 		if(Debug.isDebugBuild)
 			Debug.Log("LoginCallback " + result.Text);
 
-		HBProgressiveLoadingBar sceneMan = UnityEngine.Object.FindObjectOfType<HBProgressiveLoadingBar> ();
+		HBProgressiveLoadingBar loadingBar = UnityEngine.Object.FindObjectOfType<HBProgressiveLoadingBar> ();
 
 		if (result.Error != null)
 		{
 			Debug.Log("Handle Login Failed");
-			if(sceneMan.gameObject.activeInHierarchy)
+			if(loadingBar.gameObject.activeInHierarchy)
 			{
-				sceneMan.DecreaseProgressBar("ServerError","FacebookCallbackDeActiveObject" , sceneMan.gameObject);
+				loadingBar.DecreaseProgressBar("ServerError","FacebookCallbackDeActiveObject" , loadingBar.gameObject);
 			}
 		}
 		else if(!FB.IsLoggedIn)
 		{
 			Debug.Log("Handle Login Failed");
-			if(sceneMan.gameObject.activeInHierarchy)
+			if(loadingBar.gameObject.activeInHierarchy)
 			{
-				sceneMan.DecreaseProgressBar("ServerError","FacebookCallbackDeActiveObject" , sceneMan.gameObject);
+				loadingBar.DecreaseProgressBar("ServerError","FacebookCallbackDeActiveObject" , loadingBar.gameObject);
 			}
 		}
 		else
 		{
 			FB.API("me?fields=id,name,picture.type(large)", Facebook.HttpMethod.GET, FacebookAPICallback);
-			sceneMan.ContinueProgressBarTwo();
+			loadingBar.ContinueProgressBarTwo();
 		}
 	}
 
@@ -133,10 +133,10 @@ public class HBSocialManagerSingleton : Singleton<HBSocialManagerSingleton>
 	{
 		if (inFBAPIResult.Error != null)
 		{
-			HBProgressiveLoadingBar sceneMan = UnityEngine.Object.FindObjectOfType<HBProgressiveLoadingBar> ();
-			if(sceneMan.gameObject.activeInHierarchy)
+			HBProgressiveLoadingBar loadingBar = UnityEngine.Object.FindObjectOfType<HBProgressiveLoadingBar> ();
+			if(loadingBar.gameObject.activeInHierarchy)
 			{
-				sceneMan.DecreaseProgressBar("ServerError","FacebookCallbackDeActiveObject" , sceneMan.gameObject);
+				loadingBar.DecreaseProgressBar("ServerError","FacebookCallbackDeActiveObject" , loadingBar.gameObject);
 			}
 			return;
 		}
@@ -198,7 +198,7 @@ public class HBSocialManagerSingleton : Singleton<HBSocialManagerSingleton>
 
 	private IEnumerator callBackLoginWithServer(WWW www)
 	{
-		HBProgressiveLoadingBar sceneMan = UnityEngine.Object.FindObjectOfType<HBProgressiveLoadingBar> ();
+		HBProgressiveLoadingBar loadingBar = UnityEngine.Object.FindObjectOfType<HBProgressiveLoadingBar> ();
 		yield return www;
 		if(www.error == null)
 		{
@@ -218,18 +218,18 @@ public class HBSocialManagerSingleton : Singleton<HBSocialManagerSingleton>
 			}
 			else 
 			{
-				if(sceneMan.gameObject.activeInHierarchy)
+				if(loadingBar.gameObject.activeInHierarchy)
 				{
-					sceneMan.DecreaseProgressBar("ServerError","FacebookCallbackDeActiveObject" , sceneMan.gameObject);
+					loadingBar.DecreaseProgressBar("ServerError","FacebookCallbackDeActiveObject" , loadingBar.gameObject);
 				}
 			}
 		}
 		else 
 		{
 			Debug.Log ("WWW Error: " + www.error);
-			if(sceneMan.gameObject.activeInHierarchy)
+			if(loadingBar.gameObject.activeInHierarchy)
 			{
-				sceneMan.DecreaseProgressBar("ServerError","FacebookCallbackDeActiveObject" , sceneMan.gameObject);
+				loadingBar.DecreaseProgressBar("ServerError","FacebookCallbackDeActiveObject" , loadingBar.gameObject);
 			}
 		}
 	}
