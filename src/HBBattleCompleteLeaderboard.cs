@@ -882,7 +882,7 @@ public class HBBattleCompleteLeaderboard : MonoBehaviour {
 			string finalText = text_YourFinalScoreIs.Text;
 			// "n0" adds group separators with no decimals, e.g. 12345 becomes "12,345" in an
 			// English culture. This replaces the placeholders in the current text, so it only
-			// works the first time, which doSne CheckingScore ensures.
+			// works the first time, which doneCheckingScore ensures.
 			finalText = finalText.Replace("[SCORE]", Singleton<HBMonoDevelopSingleton>.Instance.finalscore.ToString("n0"));
 			finalText = finalText.Replace("[TOPSCORE]", topscore.ToString("n0"));
 			text_YourFinalScoreIs.Text = finalText;
@@ -1398,20 +1398,20 @@ public class HBBattleCompleteLeaderboard : MonoBehaviour {
 	 * */
 	
 	private IEnumerator SetProfileImage(string _path, Transform _meshRender) {		
-		WWW url = new WWW(_path);
+		WWW request = new WWW(_path);
 		
 		// 200x200 matches the width asked for in the picture URL. LoadImageIntoTexture resizes the
 		// texture to the downloaded image.
 		Texture2D texture = new Texture2D(200, 200, TextureFormat.RGBA32, true);
 		Debug.Log(texture.width+" "+texture.height);
 		
-		yield return url;
+		yield return request;
 		
 		string leaderboardType = (string)Singleton<HBMonoDevelopSingleton>.Instance.dictionary_topTenLeaderboardScore["leaderboardType"];
 		if (leaderboardType != "ch") {
-			if (url.error == null) {
+			if (request.error == null) {
 				Debug.Log("SetProfile true");
-				url.LoadImageIntoTexture(texture);
+				request.LoadImageIntoTexture(texture);
 				_meshRender.renderer.material.mainTexture = texture;
 			} else {
 				Destroy(texture);
@@ -1419,7 +1419,7 @@ public class HBBattleCompleteLeaderboard : MonoBehaviour {
 		} else {
 			Destroy(texture);
 		}
-		url.Dispose();
+		request.Dispose();
 		
 		// Decremented on every path, even on errors and "ch" boards, so WaitTillImageLoad always
 		// ends.
@@ -1431,7 +1431,7 @@ public class HBBattleCompleteLeaderboard : MonoBehaviour {
 	/// height on any resolution.
 	/// </summary>
 	private void SetDepthMaskSize() {
-		d_MaskLeft.transform.localScale = new Vector3(Screen.width * 1f, Screen.height+20, 1);
+		d_MaskLeft.transform.localScale = new Vector3(Screen.width, Screen.height+20, 1);
 		d_MaskRight.transform.localScale = new Vector3(Screen.width, Screen.height+20, 1);
 	}
 	
