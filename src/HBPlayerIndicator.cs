@@ -267,7 +267,7 @@ public class HBPlayerIndicator : MonoBehaviour {
             playerBorderImage.transform.GetComponent<MeshRenderer>().renderer.enabled = false;
         }
         lastHealthBar.Value = currenHealth;
-        playerHealthBar.Value = currenHealth; ;
+        playerHealthBar.Value = currenHealth;
     }
 
     private IEnumerator CallAfterFewSeconds(float _waitTime) {
@@ -652,11 +652,11 @@ public class HBPlayerIndicator : MonoBehaviour {
         // Colour styles other than "single" or "gradient" leave the label colours unchanged.
         if((string)characterdetails["colorstyle"] == "single") {
             playername.FillColorStyle = EasyFontTextMesh.FILL_COLOR_STYLE.single;
-            playername.FontColorTop = (Color)Singleton<HBMonoDevelopSingleton>.Instance.ParseColor32((string)characterdetails["colorTop"]);
+            playername.FontColorTop = Singleton<HBMonoDevelopSingleton>.Instance.ParseColor32((string)characterdetails["colorTop"]);
         } else if((string)characterdetails["colorstyle"] == "gradient") {
             playername.FillColorStyle = EasyFontTextMesh.FILL_COLOR_STYLE.gradient;
-            playername.FontColorTop = (Color)Singleton<HBMonoDevelopSingleton>.Instance.ParseColor32((string)characterdetails["colorTop"]);
-            playername.FontColorBottom = (Color)Singleton<HBMonoDevelopSingleton>.Instance.ParseColor32((string)characterdetails["colorButtom"]);
+            playername.FontColorTop = Singleton<HBMonoDevelopSingleton>.Instance.ParseColor32((string)characterdetails["colorTop"]);
+            playername.FontColorBottom = Singleton<HBMonoDevelopSingleton>.Instance.ParseColor32((string)characterdetails["colorButtom"]);
         }
     }
 
