@@ -93,10 +93,10 @@ public class HBGameplayUIController : MonoBehaviour
 
     private void Awake()
     {
-        GameObject _versionString = GameObject.Find("/HBUI/Gameplay/Anchor (LowerLeft)/Version");
-        if (_versionString != null)
+        GameObject _versionObject = GameObject.Find("/HBUI/Gameplay/Anchor (LowerLeft)/Version");
+        if (_versionObject != null)
         {
-            this.versionString = _versionString.GetComponent<EasyFontTextMesh>();
+            this.versionString = _versionObject.GetComponent<EasyFontTextMesh>();
             this.versionString.Text = "v" + Singleton<HBMonoDevelopSingleton>.Instance.gameVersionString;
         }
     }
@@ -219,9 +219,9 @@ public class HBGameplayUIController : MonoBehaviour
     /// When the app is sent to the background during play, the game is paused, so time does not run
     /// while away.
     /// </summary>
-    private void OnApplicationPause(bool _bool)
+    private void OnApplicationPause(bool _isPaused)
     {
-        if (_bool)
+        if (_isPaused)
         {
             print ("paused");
             if (Singleton<HBMonoDevelopSingleton>.Instance.canGamestart)
@@ -330,11 +330,11 @@ public class HBGameplayUIController : MonoBehaviour
 
             // Sums the current and maximum health of all four switch buttons. Each one must have a
             // player assigned, including the hero slot, or this throws.
-            foreach (tk2dUIItem _player in playerSwitchButton)
+            foreach (tk2dUIItem _button in playerSwitchButton)
             {
-                Transform _mainplayer = _player.GetComponent<HBPlayerIndicator>().player;
-                lefthealth = lefthealth + _mainplayer.GetComponent<HBGenericPlayerHealth>().totalHealth;
-                totalhealth = totalhealth + _mainplayer.GetComponent<HBGenericPlayerHealth>().totalHealthOfPlayer;
+                Transform _buttonPlayer = _button.GetComponent<HBPlayerIndicator>().player;
+                lefthealth = lefthealth + _buttonPlayer.GetComponent<HBGenericPlayerHealth>().totalHealth;
+                totalhealth = totalhealth + _buttonPlayer.GetComponent<HBGenericPlayerHealth>().totalHealthOfPlayer;
             }
 
             Dictionary<string, string> flurryEventDict = new Dictionary<string, string> ();
@@ -482,7 +482,7 @@ public class HBGameplayUIController : MonoBehaviour
         {
             this.isSwiping = true;
             var _playerIndicatorScale = new Vector3(0.6f, 0.6f, 0.6f);
-            Vector3 tmpPos = this.playerInControl.transform.position;
+            Vector3 _inControlPosition = this.playerInControl.transform.position;
             Hashtable _hash = new Hashtable();
             _hash["scale"] = _playerIndicatorScale;
             _hash["time"] = this.swipeScaleSpeed;
@@ -491,17 +491,17 @@ public class HBGameplayUIController : MonoBehaviour
             _hash["oncompletetarget"] = this.gameObject;
             _hash["oncompleteparams"] = buttonName.transform.localPosition;
 
-            Hashtable _hash2 = new Hashtable();
-            _hash2["position"] = tmpPos;
+            Hashtable _moveHash = new Hashtable();
+            _moveHash["position"] = _inControlPosition;
             _hash["islocal"] = true;
-            _hash2["speed"] = this.swipeMoveSpeed;
-            _hash2["easetype"] = iTween.EaseType.easeInSine;
-            _hash2["oncomplete"] = "OnSwitchComplete";
-            _hash2["oncompletetarget"] = this.gameObject;
-            _hash2["oncompleteparams"] = buttonName.gameObject;
+            _moveHash["speed"] = this.swipeMoveSpeed;
+            _moveHash["easetype"] = iTween.EaseType.easeInSine;
+            _moveHash["oncomplete"] = "OnSwitchComplete";
+            _moveHash["oncompletetarget"] = this.gameObject;
+            _moveHash["oncompleteparams"] = buttonName.gameObject;
 
             iTween.ScaleTo(this.playerInControl, _hash);
-            iTween.MoveTo(buttonName.gameObject, _hash2);
+            iTween.MoveTo(buttonName.gameObject, _moveHash);
 
 
             buttonName.gameObject.GetComponent<HBPlayerIndicator>().PlayerIsSwitching();
@@ -515,12 +515,12 @@ public class HBGameplayUIController : MonoBehaviour
     public float swipeMoveSpeed = 50f;
     private void SwitchScaledInComplete(Vector3 helperPosition)
     {
-        Hashtable _hash2 = new Hashtable();
-        _hash2["position"] = helperPosition;
-        _hash2["islocal"] = true;
-        _hash2["speed"] = this.swipeMoveSpeed;
-        _hash2["easetype"] = iTween.EaseType.easeInSine;
-        iTween.MoveTo(this.playerInControl, _hash2);
+        Hashtable _moveHash = new Hashtable();
+        _moveHash["position"] = helperPosition;
+        _moveHash["islocal"] = true;
+        _moveHash["speed"] = this.swipeMoveSpeed;
+        _moveHash["easetype"] = iTween.EaseType.easeInSine;
+        iTween.MoveTo(this.playerInControl, _moveHash);
     }
 
     private void OnSwitchComplete(GameObject helper)
@@ -618,8 +618,8 @@ public class HBGameplayUIController : MonoBehaviour
             return;
         }
         // Converts a 0–100 value to a 0–1 fill: 45 becomes 0.45.
-        float _xScale = (_value * 1f) / 100f;
-        this.playerInControl.GetComponent<HBPlayerIndicator>().SpecialAttackProgress(_xScale);
+        float _fillAmount = (_value * 1f) / 100f;
+        this.playerInControl.GetComponent<HBPlayerIndicator>().SpecialAttackProgress(_fillAmount);
     }
 
     public void SpecialAttackEnd()
