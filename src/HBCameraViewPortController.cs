@@ -3,7 +3,7 @@ using UnityEngine;
 public class HBCameraViewPortController : MonoBehaviour {
 	
 	public Transform MainCam;
-	private Vector3 temp;
+	private Vector3 layerPosition;
 	public float camDistance = 130;
 	// Use this for initialization
 	void Start () {
@@ -21,9 +21,9 @@ public class HBCameraViewPortController : MonoBehaviour {
 		} else {
 			// Only z is rewritten, so the layer stays camDistance behind the camera while keeping
 			// its own x and y; with the camera at z -10 and the default 130, local z becomes -140.
-			temp = this.transform.localPosition;
-			temp.z = MainCam.transform.position.z - camDistance;
-			this.transform.localPosition = temp;
+			layerPosition = this.transform.localPosition;
+			layerPosition.z = MainCam.transform.position.z - camDistance;
+			this.transform.localPosition = layerPosition;
 		}
 	}
 }
