@@ -1015,8 +1015,8 @@ public class HBCameraController : MonoBehaviour {
 			hash ["position"] = checkpoint_destinationPosition;
 			hash ["speed"] = 15;
 			hash ["easetype"] = iTween.EaseType.easeOutQuad;
-			// Both the move and the rotation call this on completion. Line 953 waits for the
-			// second call.
+			// Both the move and the rotation call this on completion. OnCompleteBringCameraToNormal
+			// waits for the second call.
 			hash ["oncomplete"] = "OnCompleteBringCameraToNormal";
 			hash ["oncompletetarget"] = gameObject;
 
