@@ -230,8 +230,6 @@ public class HBLoadingScene : MonoBehaviour
     {
         // Waiting one frame lets the leaving tween start before the next tip is positioned.
         yield return 0;
-        // randomNum is never read.
-        int randomNum = 0;
         if (seqMission >= 3)
             seqMission = 0;
         newTipsShowing = objects_TipsMobile[seqMission];
@@ -424,15 +422,15 @@ public class HBLoadingScene : MonoBehaviour
         moveProgressDown.Add("easetype", iTween.EaseType.easeOutQuad);
         moveProgressDown.Add("ignoretimescale", true);
 
-        Hashtable valueToHash2 = new Hashtable();
-        valueToHash2.Add("from", 1);
-        valueToHash2.Add("to", 0);
-        valueToHash2.Add("speed", 3.5);
-        valueToHash2.Add("onupdate", "FadeAllAlphaColor");
-        valueToHash2.Add("onupdatetarget", progressStatus);
-        valueToHash2.Add("ignoretimescale", true);
+        Hashtable fadeProgress = new Hashtable();
+        fadeProgress.Add("from", 1);
+        fadeProgress.Add("to", 0);
+        fadeProgress.Add("speed", 3.5);
+        fadeProgress.Add("onupdate", "FadeAllAlphaColor");
+        fadeProgress.Add("onupdatetarget", progressStatus);
+        fadeProgress.Add("ignoretimescale", true);
 
-        iTween.ValueTo(progressStatus, valueToHash2);
+        iTween.ValueTo(progressStatus, fadeProgress);
         iTween.MoveTo(progressStatus, moveProgressDown);
     }
 
@@ -440,8 +438,7 @@ public class HBLoadingScene : MonoBehaviour
     {
         // The bar value is inverted, so 0.3 progress sets the bar to 0.7. This bar fills as its
         // Value falls, which is why OnCompleteMoveProgressBarDown sets it to 1 to show it empty.
-        float _progresss = 1 - progressValue;
-        progressValueBar.Value = _progresss;
+        progressValueBar.Value = 1 - progressValue;
         // The cast truncates, so 0.999 shows "99%". The easing loop overshoots to above 1, so the
         // last frame can show "100%" or more.
         int _percent = (int)(progressValue * 100f);
@@ -526,15 +523,15 @@ public class HBLoadingScene : MonoBehaviour
 
         if (newTipsShowing != null)
         {
-            Hashtable fadeTips1 = new Hashtable();
-            fadeTips1.Add("from", 1);
-            fadeTips1.Add("to", 0);
-            fadeTips1.Add("speed", 1.5);
-            fadeTips1.Add("onupdate", "FadeAllAlphaColor");
-            fadeTips1.Add("onupdatetarget", newTipsShowing);
-            fadeTips1.Add("ignoretimescale", true);
+            Hashtable fadeNewTips = new Hashtable();
+            fadeNewTips.Add("from", 1);
+            fadeNewTips.Add("to", 0);
+            fadeNewTips.Add("speed", 1.5);
+            fadeNewTips.Add("onupdate", "FadeAllAlphaColor");
+            fadeNewTips.Add("onupdatetarget", newTipsShowing);
+            fadeNewTips.Add("ignoretimescale", true);
             iTween.ScaleTo(newTipsShowing, scaleDown);
-            iTween.ValueTo(newTipsShowing, fadeTips1);
+            iTween.ValueTo(newTipsShowing, fadeNewTips);
         }
     }
 
@@ -607,8 +604,8 @@ public class HBLoadingScene : MonoBehaviour
         IDictionary languageDict = Singleton<HBMonoDevelopSingleton>.Instance.HBLocalizationDict;
         // Localization path: language, then "character", then "missionDescription", then faction.
         // Any missing key makes a later cast or lookup fail.
-        IDictionary index = languageDict[Singleton<HBMonoDevelopSingleton>.Instance.ConvertCodeToWord(Singleton<HBMonoDevelopSingleton>.Instance.currentLanguage)] as IDictionary;
-        IDictionary character = index["character"] as IDictionary;
+        IDictionary languageData = languageDict[Singleton<HBMonoDevelopSingleton>.Instance.ConvertCodeToWord(Singleton<HBMonoDevelopSingleton>.Instance.currentLanguage)] as IDictionary;
+        IDictionary character = languageData["character"] as IDictionary;
         IDictionary missionDescription = character["missionDescription"] as IDictionary;
         // Dwarves is the default faction when sceneToLoad matches none of the four levels.
         IDictionary missionDescriptionValue = missionDescription["dwarves"] as IDictionary;
@@ -630,30 +627,27 @@ public class HBLoadingScene : MonoBehaviour
             missionDescriptionValue = missionDescription["orcs"] as IDictionary;
         }
 
-        string _text = string.Empty;
-
-        _text = Singleton<HBMonoDevelopSingleton>.Instance.UppercaseWholeString((string)missionDescriptionValue["label"]);
+        string _text = Singleton<HBMonoDevelopSingleton>.Instance.UppercaseWholeString((string)missionDescriptionValue["label"]);
         // The localized text stores line breaks as the literal two characters "\N". This replaces
         // them with real newlines, so "A\NB" becomes "A" and "B" on two lines.
         if (_text.Contains("\\N"))
         {
             _text = _text.Replace("\\N", "\n");
         }
-        EasyFontTextMesh _missionDescription = null;
-        _missionDescription = missionDescriptionMobile;
+        EasyFontTextMesh _missionDescription = missionDescriptionMobile;
         _missionDescription.Text = _text;
         // Size and linespacing are stored as strings with a decimal point, read the same in every
         // culture.
         _missionDescription.Size = float.Parse((string)missionDescriptionValue["size"], CultureInfo.InvariantCulture);
         _missionDescription.LineSpacing = float.Parse((string)missionDescriptionValue["linespacing"], CultureInfo.InvariantCulture);
-        _missionDescription.FontColorTop = (Color)Singleton<HBMonoDevelopSingleton>.Instance.ParseColor32((string)missionDescriptionValue["colorTop"]);
+        _missionDescription.FontColorTop = Singleton<HBMonoDevelopSingleton>.Instance.ParseColor32((string)missionDescriptionValue["colorTop"]);
     }
 
     void GetGameplayMission()
     {
         IDictionary languageDict = Singleton<HBMonoDevelopSingleton>.Instance.HBLocalizationDict;
-        IDictionary index = languageDict[Singleton<HBMonoDevelopSingleton>.Instance.ConvertCodeToWord(Singleton<HBMonoDevelopSingleton>.Instance.currentLanguage)] as IDictionary;
-        IDictionary character = index["character"] as IDictionary;
+        IDictionary languageData = languageDict[Singleton<HBMonoDevelopSingleton>.Instance.ConvertCodeToWord(Singleton<HBMonoDevelopSingleton>.Instance.currentLanguage)] as IDictionary;
+        IDictionary character = languageData["character"] as IDictionary;
         IDictionary missionDescription = character["missionDescription"] as IDictionary;
         IDictionary gameStart = character["gameStartDescription"] as IDictionary;
         // Same lookup as DescriptionLocalization, but from "gameStartDescription". Dwarves is the
@@ -688,7 +682,7 @@ public class HBLoadingScene : MonoBehaviour
         gameplayMissionText.Text = _text1;
         gameplayMissionText.Size = float.Parse((string)gameStartvalue["size"], CultureInfo.InvariantCulture);
         gameplayMissionText.LineSpacing = float.Parse((string)gameStartvalue["linespacing"], CultureInfo.InvariantCulture);
-        gameplayMissionText.FontColorTop = (Color)Singleton<HBMonoDevelopSingleton>.Instance.ParseColor32((string)gameStartvalue["colorTop"]);
+        gameplayMissionText.FontColorTop = Singleton<HBMonoDevelopSingleton>.Instance.ParseColor32((string)gameStartvalue["colorTop"]);
     }
 
     /// <summary>
@@ -753,8 +747,8 @@ public class HBLoadingScene : MonoBehaviour
     {
         IDictionary languageDict = Singleton<HBMonoDevelopSingleton>.Instance.HBLocalizationDict;
         string language = Singleton<HBMonoDevelopSingleton>.Instance.ConvertCodeToWord(Singleton<HBMonoDevelopSingleton>.Instance.currentLanguage);
-        IDictionary index = languageDict[language] as IDictionary;
-        IDictionary characterVariationKey = index["charactervariations"] as IDictionary;
+        IDictionary languageData = languageDict[language] as IDictionary;
+        IDictionary characterVariationKey = languageData["charactervariations"] as IDictionary;
         IDictionary characters = characterVariationKey[characterkey] as IDictionary;
 
         _charactername.Text = Singleton<HBMonoDevelopSingleton>.Instance.UppercaseWholeString((string)characters["label"]);
@@ -765,15 +759,15 @@ public class HBLoadingScene : MonoBehaviour
         if ((string)characters["colorstyle"] == "single")
         {
             _charactername.FillColorStyle = EasyFontTextMesh.FILL_COLOR_STYLE.single;
-            _charactername.FontColorTop = (Color)Singleton<HBMonoDevelopSingleton>.Instance.ParseColor32((string)characters["colorTop"]);
+            _charactername.FontColorTop = Singleton<HBMonoDevelopSingleton>.Instance.ParseColor32((string)characters["colorTop"]);
         }
         else if ((string)characters["colorstyle"] == "gradient")
         {
             _charactername.FillColorStyle = EasyFontTextMesh.FILL_COLOR_STYLE.gradient;
-            _charactername.FontColorTop = (Color)Singleton<HBMonoDevelopSingleton>.Instance.ParseColor32((string)characters["colorTop"]);
+            _charactername.FontColorTop = Singleton<HBMonoDevelopSingleton>.Instance.ParseColor32((string)characters["colorTop"]);
             // The bottom colour is read from the key "colorButtom", spelled that way, which must
             // match the localization data.
-            _charactername.FontColorBottom = (Color)Singleton<HBMonoDevelopSingleton>.Instance.ParseColor32((string)characters["colorButtom"]);
+            _charactername.FontColorBottom = Singleton<HBMonoDevelopSingleton>.Instance.ParseColor32((string)characters["colorButtom"]);
         }
 		
     }
