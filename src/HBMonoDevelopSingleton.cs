@@ -170,8 +170,7 @@ public class HBMonoDevelopSingleton : Singleton<HBMonoDevelopSingleton>
 		// Expects a JSON TextAsset under Resources/DataStorage. If that asset is missing,
 		// HBLocalizationData is null and reading .text throws.
 		TextAsset HBLocalizationData = Resources.Load("DataStorage/HBLocalization") as TextAsset;
-		string HBLocalizationStream = HBLocalizationData.text;
-		HBLocalizationDict =  Json.Deserialize(HBLocalizationStream) as IDictionary;
+		HBLocalizationDict =  Json.Deserialize(HBLocalizationData.text) as IDictionary;
 	}
 
 	/// <summary>
@@ -197,9 +196,7 @@ public class HBMonoDevelopSingleton : Singleton<HBMonoDevelopSingleton>
 
 	public string UppercaseWholeString(string _makeCapital)
 	{
-		string returnString=string.Empty;
-		returnString=_makeCapital.ToUpper();
-		return returnString;
+		return _makeCapital.ToUpper();
 	}
 
 	/// <summary>
@@ -384,16 +381,15 @@ public class HBMonoDevelopSingleton : Singleton<HBMonoDevelopSingleton>
 	/// </summary>
 	public string GetLocalizationForYou()
 	{
-		string ynustring="you";
+		string youString="you";
 
 		IDictionary localizationRootDict=HBLocalizationDict;
 		string language=Singleton<HBMonoDevelopSingleton>.Instance.ConvertCodeToWord(currentLanguage);
 		IDictionary langDataDict=localizationRootDict[language] as IDictionary;
 		IDictionary labelsDict=langDataDict["labels"] as IDictionary;
-		IDictionary ynuRootDict=labelsDict["you"] as IDictionary;
-		string temp=Singleton<HBMonoDevelopSingleton>.Instance.UppercaseWholeString((string) ynuRootDict["label"]);
-		ynustring=temp;
-		return ynustring;
+		IDictionary youRootDict=labelsDict["you"] as IDictionary;
+		youString=Singleton<HBMonoDevelopSingleton>.Instance.UppercaseWholeString((string) youRootDict["label"]);
+		return youString;
 	}
 
 	/// <summary>
@@ -447,8 +443,7 @@ public class HBMonoDevelopSingleton : Singleton<HBMonoDevelopSingleton>
 		{
 			scoreDataDict=ScoreSectionDataDict["finalscoreshare"] as IDictionary;
 		}
-		string scoreString=(string) scoreDataDict["label"];
-		return scoreString;
+		return (string) scoreDataDict["label"];
 	}
 	#endregion
 
@@ -661,31 +656,31 @@ public class HBMonoDevelopSingleton : Singleton<HBMonoDevelopSingleton>
 	{
 		if(Application.loadedLevelName==HBTagManager.SceneName.mainMenu)
 		{
-			GameObject temp=GameObject.Find("MainMenuScreens");
+			GameObject mainMenuScreens=GameObject.Find("MainMenuScreens");
 			if(_success==true)
 			{
 				dictionary_allLeaderboardScore=responseMsgDict;
-				HBMainLeaderboardScreen mainLeaderboard=temp.GetComponent<HBMainScreenController>().s_Leaderboard.GetComponent<HBMainLeaderboardScreen>();
+				HBMainLeaderboardScreen mainLeaderboard=mainMenuScreens.GetComponent<HBMainScreenController>().s_Leaderboard.GetComponent<HBMainLeaderboardScreen>();
 				mainLeaderboard.LoadLeaderboardWithAllScoreComplete();
 			}
 			else
 			{
-				HBMainLeaderboardScreen mainLeaderboard=temp.GetComponent<HBMainScreenController>().s_Leaderboard.GetComponent<HBMainLeaderboardScreen>();
+				HBMainLeaderboardScreen mainLeaderboard=mainMenuScreens.GetComponent<HBMainScreenController>().s_Leaderboard.GetComponent<HBMainLeaderboardScreen>();
 				mainLeaderboard.progress_loadingbar.DecreaseProgressBar(HBTagManager.NetworkMessage.serverError,"ErrorInConnection",mainLeaderboard.gameObject);
 			}
 		}
 		if(Application.loadedLevelName==HBTagManager.SceneName.levelComplete)
 		{
-			GameObject temp=GameObject.Find("ScoreMenu");
+			GameObject scoreMenu=GameObject.Find("ScoreMenu");
 			if(_success==true)
 			{
 				dictionary_allLeaderboardScore=responseMsgDict;
 				
-				temp.GetComponent<HBResultScreen>().object_Leaderboard.GetComponent<HBBattleCompleteLeaderboard>().CheckForAllLeaderboardScoreCallback();
+				scoreMenu.GetComponent<HBResultScreen>().object_Leaderboard.GetComponent<HBBattleCompleteLeaderboard>().CheckForAllLeaderboardScoreCallback();
 			}
 			else
 			{
-				HBBattleCompleteLeaderboard ScoreScr=temp.GetComponent<HBResultScreen>().object_Leaderboard.GetComponent<HBBattleCompleteLeaderboard>();
+				HBBattleCompleteLeaderboard ScoreScr=scoreMenu.GetComponent<HBResultScreen>().object_Leaderboard.GetComponent<HBBattleCompleteLeaderboard>();
 				ScoreScr.NetworkError();
 			}
 		}
@@ -695,26 +690,26 @@ public class HBMonoDevelopSingleton : Singleton<HBMonoDevelopSingleton>
 	{
 		if(Application.loadedLevelName==HBTagManager.SceneName.mainMenu)
 		{
-			GameObject temp=GameObject.Find("MainMenuScreens");
+			GameObject mainMenuScreens=GameObject.Find("MainMenuScreens");
 			if(_success==true)
 			{
 				dictionary_topTenLeaderboardScore=responseMsgDict;
-				HBMainLeaderboardScreen mainLeaderboard=temp.GetComponent<HBMainScreenController>().s_Leaderboard.GetComponent<HBMainLeaderboardScreen>();
+				HBMainLeaderboardScreen mainLeaderboard=mainMenuScreens.GetComponent<HBMainScreenController>().s_Leaderboard.GetComponent<HBMainLeaderboardScreen>();
 				mainLeaderboard.LeaderboardWithTopScoreOnComplete();
 			}
 			else
 			{
-				HBMainLeaderboardScreen mainLeaderboard=temp.GetComponent<HBMainScreenController>().s_Leaderboard.GetComponent<HBMainLeaderboardScreen>();
+				HBMainLeaderboardScreen mainLeaderboard=mainMenuScreens.GetComponent<HBMainScreenController>().s_Leaderboard.GetComponent<HBMainLeaderboardScreen>();
 				mainLeaderboard.progress_loadingbar.DecreaseProgressBar(HBTagManager.NetworkMessage.serverError,"ErrorInConnection",mainLeaderboard.gameObject);
 			}
 		}
 		if(Application.loadedLevelName==HBTagManager.SceneName.levelComplete)
 		{
-			GameObject temp=GameObject.Find("ScoreMenu");
+			GameObject scoreMenu=GameObject.Find("ScoreMenu");
 			if(_success==true)
 			{
 				dictionary_topTenLeaderboardScore=responseMsgDict;
-				HBBattleCompleteLeaderboard ScoreScr=temp.GetComponent<HBResultScreen>().object_Leaderboard.GetComponent<HBBattleCompleteLeaderboard>();
+				HBBattleCompleteLeaderboard ScoreScr=scoreMenu.GetComponent<HBResultScreen>().object_Leaderboard.GetComponent<HBBattleCompleteLeaderboard>();
 				// The top-ten result only goes on when the leaderboard panel is visible. The data
 				// is stored either way.
 				if(ScoreScr.gameObject.activeInHierarchy==true)
@@ -724,7 +719,7 @@ public class HBMonoDevelopSingleton : Singleton<HBMonoDevelopSingleton>
 			}
 			else
 			{
-				HBBattleCompleteLeaderboard ScoreScr=temp.GetComponent<HBResultScreen>().object_Leaderboard.GetComponent<HBBattleCompleteLeaderboard>();
+				HBBattleCompleteLeaderboard ScoreScr=scoreMenu.GetComponent<HBResultScreen>().object_Leaderboard.GetComponent<HBBattleCompleteLeaderboard>();
 				ScoreScr.NetworkError();
 			}
 		}
@@ -735,15 +730,15 @@ public class HBMonoDevelopSingleton : Singleton<HBMonoDevelopSingleton>
 	{
 		if(Application.loadedLevelName==HBTagManager.SceneName.levelComplete)
 		{
-			GameObject temp=GameObject.Find("ScoreMenu");
+			GameObject scoreMenu=GameObject.Find("ScoreMenu");
 			if(_success==true)
 			{
-				HBBattleCompleteLeaderboard ScoreScr=temp.GetComponent<HBResultScreen>().object_Leaderboard.GetComponent<HBBattleCompleteLeaderboard>();
+				HBBattleCompleteLeaderboard ScoreScr=scoreMenu.GetComponent<HBResultScreen>().object_Leaderboard.GetComponent<HBBattleCompleteLeaderboard>();
 				ScoreScr.PostScoreCallback();
 			}
 			else
 			{
-				HBBattleCompleteLeaderboard ScoreScr=temp.GetComponent<HBResultScreen>().object_Leaderboard.GetComponent<HBBattleCompleteLeaderboard>();
+				HBBattleCompleteLeaderboard ScoreScr=scoreMenu.GetComponent<HBResultScreen>().object_Leaderboard.GetComponent<HBBattleCompleteLeaderboard>();
 				ScoreScr.progress_loadingbar.DecreaseProgressBar(HBTagManager.NetworkMessage.serverError,"ErrorInScoreSubmit",ScoreScr.gameObject);
 			}
 		}
