@@ -194,9 +194,7 @@ public class HBResultScreen : MonoBehaviour
 			// Floored to a whole percent first so the dial, the label and the count-up all agree:
 			// 37.8 of 50 health is 75%, dial 0.25.
 			int _healthPercentageLeft= Mathf.FloorToInt(( (_remainingHealth/_actualFullHealth) *100) );
-			float _tempHealthvalue= _healthPercentageLeft/100.0f;
-			
-			float _value= 1-_tempHealthvalue;
+			float _value= 1-_healthPercentageLeft/100.0f;
 			
 			radial_HealthBonusProgressBar.Value = _value;
 			int percent =Mathf.FloorToInt( _healthPercentageLeft);
@@ -282,9 +280,7 @@ public class HBResultScreen : MonoBehaviour
 		float _remainingHealth = Singleton<HBMonoDevelopSingleton>.Instance.remainingHealth;
 		float _actualFullHealth = Singleton<HBMonoDevelopSingleton>.Instance.actualTotalHealth;
 		int _healthPercentageLeft= Mathf.FloorToInt(( (_remainingHealth/_actualFullHealth) *100) );
-		float _tempHealthvalue= _healthPercentageLeft/100.0f;
-		
-		float _value= 1-_tempHealthvalue;
+		float _value= 1-_healthPercentageLeft/100.0f;
 		
 		radial_HealthBonusProgressBar.Value = _value;
 		//For Score Scoring
@@ -295,8 +291,8 @@ public class HBResultScreen : MonoBehaviour
 		while( radial_HealthBonusProgressBar.Value<1 )
 		{
 			radial_HealthBonusProgressBar.Value += 0.01f;
-			int sc= this.scoreScored + ((_score)*100);
-			ShowScore (sc);
+			int shownScore= this.scoreScored + _score*100;
+			ShowScore (shownScore);
 			text_HealthPercent.Text =percent.ToString()+"%";
 			_score++;
 			percent--;
@@ -329,8 +325,8 @@ public class HBResultScreen : MonoBehaviour
 			int percent =Mathf.FloorToInt( _remaingTimeLeft );
 			//For Score counting
 			int _score=0;
-			int sc= this.scoreScored + ((_score)*100);
-			ShowScore (sc);
+			int shownScore= this.scoreScored + _score*100;
+			ShowScore (shownScore);
 			text_TimePercent.Text = percent.ToString();
 			
 			// Step sizes vary with the seconds left so long remainders still finish quickly: 300
@@ -339,12 +335,12 @@ public class HBResultScreen : MonoBehaviour
 			{
 				radial_TimeBonusProgressBar.Value= 1- (percent/maxTotalTime);
 				
-				sc= this.scoreScored + ((_score)*100);
+				shownScore= this.scoreScored + _score*100;
 				if(_score>maxTotalTime)
 				{
 					_score= Mathf.FloorToInt(maxTotalTime);
 				}
-				ShowScore (sc);
+				ShowScore (shownScore);
 				if(percent<0)
 					text_TimePercent.Text = "0"; //Set 0 at last
 				else
