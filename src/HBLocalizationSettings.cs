@@ -36,18 +36,18 @@ public class HBLocalizationSettings : MonoBehaviour
 
 	private void Awake()
 	{
-		if (base.GetComponent<EasyFontTextMesh>())
+		if (GetComponent<EasyFontTextMesh>())
 		{
-			this.script_EasyFont = base.GetComponent<EasyFontTextMesh>();
+			this.script_EasyFont = GetComponent<EasyFontTextMesh>();
 			// The GameObject's name is the lookup key inside the text-type table, so renaming the
 			// object changes which entry is shown.
-			this.keycodeId = base.transform.name;
+			this.keycodeId = transform.name;
 			this.currentFont = this.script_EasyFont.FontType;
 			// The original font and material are kept so languages without a special font can
 			// restore them.
 			if (this.script_EasyFont.dontOverrideMaterials)
 			{
-				this.currentFontMask = base.GetComponent<MeshRenderer>().material;
+				this.currentFontMask = GetComponent<MeshRenderer>().material;
 			}
 			// A mesh that already uses one of the language fonts is left alone by ForFontChanging.
 			if (HBLocalizationFont.Instance != null && 
@@ -81,7 +81,7 @@ public class HBLocalizationSettings : MonoBehaviour
 
 	private void LateUpdate()
 	{
-		if (base.gameObject.activeInHierarchy && this.textType != HBLocalizationSettings.TextType.None)
+		if (gameObject.activeInHierarchy && this.textType != HBLocalizationSettings.TextType.None)
 		{
 			// While refreshFont is set, every enabled text reloads its entry each frame, not just
 			// once.
@@ -109,7 +109,7 @@ public class HBLocalizationSettings : MonoBehaviour
 			this.script_EasyFont.FontType = HBLocalizationFont.Instance.garudaFont;
 			if (this.script_EasyFont.dontOverrideMaterials)
 			{
-				base.GetComponent<MeshRenderer>().material = HBLocalizationFont.Instance.garudaFontMask;
+				GetComponent<MeshRenderer>().material = HBLocalizationFont.Instance.garudaFontMask;
 			}
 		}
 		else if (Singleton<HBMonoDevelopSingleton>.Instance.currentLanguage == "CN")
@@ -120,7 +120,7 @@ public class HBLocalizationSettings : MonoBehaviour
 				this.script_EasyFont.FontType = HBLocalizationFont.Instance.chiniseFont;
 				if (this.script_EasyFont.dontOverrideMaterials)
 				{
-					base.GetComponent<MeshRenderer>().material = HBLocalizationFont.Instance.chiniseFontMask;
+					GetComponent<MeshRenderer>().material = HBLocalizationFont.Instance.chiniseFontMask;
 				}
 			}
 			else
@@ -128,7 +128,7 @@ public class HBLocalizationSettings : MonoBehaviour
 				this.script_EasyFont.FontType = HBLocalizationFont.Instance.lGSmartGothicRegularFont;
 				if (this.script_EasyFont.dontOverrideMaterials)
 				{
-					base.GetComponent<MeshRenderer>().material = HBLocalizationFont.Instance.lGSmartGothicRegularFontMask;
+					GetComponent<MeshRenderer>().material = HBLocalizationFont.Instance.lGSmartGothicRegularFontMask;
 				}
 			}
 		}
@@ -137,7 +137,7 @@ public class HBLocalizationSettings : MonoBehaviour
 			this.script_EasyFont.FontType = HBLocalizationFont.Instance.lGSmartGothicRegularFont;
 			if (this.script_EasyFont.dontOverrideMaterials)
 			{
-				base.GetComponent<MeshRenderer>().material = HBLocalizationFont.Instance.lGSmartGothicRegularFontMask;
+				GetComponent<MeshRenderer>().material = HBLocalizationFont.Instance.lGSmartGothicRegularFontMask;
 			}
 		}
 		else if (Singleton<HBMonoDevelopSingleton>.Instance.currentLanguage == "TW")
@@ -145,7 +145,7 @@ public class HBLocalizationSettings : MonoBehaviour
 			this.script_EasyFont.FontType = HBLocalizationFont.Instance.lGSmartGothicRegularFont;
 			if (this.script_EasyFont.dontOverrideMaterials)
 			{
-				base.GetComponent<MeshRenderer>().material = HBLocalizationFont.Instance.lGSmartGothicRegularFontMask;
+				GetComponent<MeshRenderer>().material = HBLocalizationFont.Instance.lGSmartGothicRegularFontMask;
 			}
 		}
 		else
@@ -153,7 +153,7 @@ public class HBLocalizationSettings : MonoBehaviour
 			this.script_EasyFont.FontType = this.currentFont;
 			if (this.script_EasyFont.dontOverrideMaterials)
 			{
-				base.GetComponent<MeshRenderer>().material = this.currentFontMask;
+				GetComponent<MeshRenderer>().material = this.currentFontMask;
 			}
 		}
 	}

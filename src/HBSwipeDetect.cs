@@ -22,7 +22,7 @@ public class HBSwipeDetect : MonoBehaviour
 	{
 		if (!this.script_selectArmy)
 		{
-			this.script_selectArmy = base.GetComponent<HBMainSelectArmyScreen>();
+			this.script_selectArmy = GetComponent<HBMainSelectArmyScreen>();
 		}
 		// Auto-select is turned off, so pick fields depend on EasyTouch's own settings.
 		EasyTouch.SetEnableAutoSelect(false);
