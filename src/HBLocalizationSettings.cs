@@ -169,22 +169,22 @@ public class HBLocalizationSettings : MonoBehaviour
 		string code = Singleton<HBMonoDevelopSingleton>.Instance.ConvertCodeToWord(this.currentLanguage);
 		this.dict_HBLocalization = (this.dict_HBLocalizationRoot[code] as IDictionary);
 		IDictionary dictionary = this.dict_HBLocalization[this.CurrentTextType()] as IDictionary;
-		IDictionary arg2;
+		IDictionary entry;
 		if (this.textType == HBLocalizationSettings.TextType.Character)
 		{
 			IDictionary dictionary2 = dictionary[this.keycodeId] as IDictionary;
-			arg2 = (dictionary2[this.charactername] as IDictionary);
+			entry = (dictionary2[this.charactername] as IDictionary);
 			// The "herohasjoined" entry is chosen by the loaded scene instead of charactername.
 			if (this.keycodeId == "herohasjoined")
 			{
-				arg2 = (dictionary2[this.GetCharacterAsCurrentLevel()] as IDictionary);
+				entry = (dictionary2[this.GetCharacterAsCurrentLevel()] as IDictionary);
 			}
 		}
 		else
 		{
-			arg2 = (dictionary[this.keycodeId] as IDictionary);
+			entry = (dictionary[this.keycodeId] as IDictionary);
 		}
-		string uppercaseWholeString = Singleton<HBMonoDevelopSingleton>.Instance.UppercaseWholeString((string)arg2["label"]);
+		string uppercaseWholeString = Singleton<HBMonoDevelopSingleton>.Instance.UppercaseWholeString((string)entry["label"]);
 		// The data stores line breaks as a literal backslash-N; uppercasing may have turned a
 		// lowercase one into this form before the replace.
 		if (uppercaseWholeString.Contains("\\N"))
@@ -192,34 +192,34 @@ public class HBLocalizationSettings : MonoBehaviour
 			uppercaseWholeString = uppercaseWholeString.Replace("\\N", "\n");
 		}
 		this.script_EasyFont.Text = uppercaseWholeString;
-		this.script_EasyFont.Size = float.Parse((string)arg2["size"], CultureInfo.InvariantCulture);
-		this.script_EasyFont.LineSpacing = float.Parse((string)arg2["linespacing"], CultureInfo.InvariantCulture);
+		this.script_EasyFont.Size = float.Parse((string)entry["size"], CultureInfo.InvariantCulture);
+		this.script_EasyFont.LineSpacing = float.Parse((string)entry["linespacing"], CultureInfo.InvariantCulture);
 		// A text faded to half alpha or less before the reload is kept transparent after the new
 		// colours are applied, so hidden texts stay hidden.
-		bool flag = false;
+		bool wasHidden = false;
 		if (this.script_EasyFont.FontColorTop.a <= 0.5f)
 		{
-			flag = true;
+			wasHidden = true;
 		}
 		// A colorstyle other than "single" or "gradient" leaves the current colours unchanged.
-		if ((string)arg2["colorstyle"] == "single")
+		if ((string)entry["colorstyle"] == "single")
 		{
 			this.script_EasyFont.FillColorStyle = EasyFontTextMesh.FILL_COLOR_STYLE.single;
-			this.script_EasyFont.FontColorTop = Singleton<HBMonoDevelopSingleton>.Instance.ParseColor32((string)arg2["colorTop"]);
-			if (flag)
+			this.script_EasyFont.FontColorTop = Singleton<HBMonoDevelopSingleton>.Instance.ParseColor32((string)entry["colorTop"]);
+			if (wasHidden)
 			{
-				flag = false;
+				wasHidden = false;
 				this.script_EasyFont.SetEasyFontColorAlpha(0f);
 			}
 		}
-		else if ((string)arg2["colorstyle"] == "gradient")
+		else if ((string)entry["colorstyle"] == "gradient")
 		{
 			this.script_EasyFont.FillColorStyle = EasyFontTextMesh.FILL_COLOR_STYLE.gradient;
-			this.script_EasyFont.FontColorTop = Singleton<HBMonoDevelopSingleton>.Instance.ParseColor32((string)arg2["colorTop"]);
-			this.script_EasyFont.FontColorBottom = Singleton<HBMonoDevelopSingleton>.Instance.ParseColor32((string)arg2["colorButtom"]);
-			if (flag)
+			this.script_EasyFont.FontColorTop = Singleton<HBMonoDevelopSingleton>.Instance.ParseColor32((string)entry["colorTop"]);
+			this.script_EasyFont.FontColorBottom = Singleton<HBMonoDevelopSingleton>.Instance.ParseColor32((string)entry["colorButtom"]);
+			if (wasHidden)
 			{
-				flag = false;
+				wasHidden = false;
 				this.script_EasyFont.SetEasyFontColorAlpha(0f);
 				this.script_EasyFont.SetEasyFontColorAlpha(0f);
 			}
@@ -285,32 +285,32 @@ public class HBLocalizationSettings : MonoBehaviour
 		dictionary = (dictionary[Singleton<HBMonoDevelopSingleton>.Instance.ConvertCodeToWord(Singleton<HBMonoDevelopSingleton>.Instance.currentLanguage)] as IDictionary);
 		IDictionary dictionary2 = dictionary["character"] as IDictionary;
 		IDictionary dictionary3 = dictionary2["gameStartDescription"] as IDictionary;
-		IDictionary arg2 = dictionary3["dwarves"] as IDictionary;
+		IDictionary entry = dictionary3["dwarves"] as IDictionary;
 		if (Singleton<HBMonoDevelopSingleton>.Instance.sceneToLoad == HBTagManager.SceneName.dwarfLevel)
 		{
-			arg2 = (dictionary3["dwarves"] as IDictionary);
+			entry = (dictionary3["dwarves"] as IDictionary);
 		}
 		else if (Singleton<HBMonoDevelopSingleton>.Instance.sceneToLoad == HBTagManager.SceneName.elfLevel)
 		{
-			arg2 = (dictionary3["elves"] as IDictionary);
+			entry = (dictionary3["elves"] as IDictionary);
 		}
 		else if (Singleton<HBMonoDevelopSingleton>.Instance.sceneToLoad == HBTagManager.SceneName.humanLevel)
 		{
-			arg2 = (dictionary3["humans"] as IDictionary);
+			entry = (dictionary3["humans"] as IDictionary);
 		}
 		else if (Singleton<HBMonoDevelopSingleton>.Instance.sceneToLoad == HBTagManager.SceneName.orcLevel)
 		{
-			arg2 = (dictionary3["orcs"] as IDictionary);
+			entry = (dictionary3["orcs"] as IDictionary);
 		}
-		string uppercaseWholeString = Singleton<HBMonoDevelopSingleton>.Instance.UppercaseWholeString((string)arg2["label"]);
+		string uppercaseWholeString = Singleton<HBMonoDevelopSingleton>.Instance.UppercaseWholeString((string)entry["label"]);
 		if (uppercaseWholeString.Contains("\\N"))
 		{
 			uppercaseWholeString = uppercaseWholeString.Replace("\\N", "\n");
 		}
 		this.script_EasyFont.Text = uppercaseWholeString;
-		this.script_EasyFont.Size = float.Parse((string)arg2["size"], CultureInfo.InvariantCulture);
-		this.script_EasyFont.LineSpacing = float.Parse((string)arg2["linespacing"], CultureInfo.InvariantCulture);
-		this.script_EasyFont.FontColorTop = Singleton<HBMonoDevelopSingleton>.Instance.ParseColor32((string)arg2["colorTop"]);
+		this.script_EasyFont.Size = float.Parse((string)entry["size"], CultureInfo.InvariantCulture);
+		this.script_EasyFont.LineSpacing = float.Parse((string)entry["linespacing"], CultureInfo.InvariantCulture);
+		this.script_EasyFont.FontColorTop = Singleton<HBMonoDevelopSingleton>.Instance.ParseColor32((string)entry["colorTop"]);
 	}
 
 	/// <summary>
@@ -322,32 +322,32 @@ public class HBLocalizationSettings : MonoBehaviour
 		dictionary = (dictionary[Singleton<HBMonoDevelopSingleton>.Instance.ConvertCodeToWord(Singleton<HBMonoDevelopSingleton>.Instance.currentLanguage)] as IDictionary);
 		IDictionary characterDictionary = dictionary["character"] as IDictionary;
 		IDictionary dictionary2 = characterDictionary["missionDescription"] as IDictionary;
-		IDictionary arg = dictionary2["dwarves"] as IDictionary;
+		IDictionary entry = dictionary2["dwarves"] as IDictionary;
 		if (Singleton<HBMonoDevelopSingleton>.Instance.sceneToLoad == HBTagManager.SceneName.dwarfLevel)
 		{
-			arg = (dictionary2["dwarves"] as IDictionary);
+			entry = (dictionary2["dwarves"] as IDictionary);
 		}
 		else if (Singleton<HBMonoDevelopSingleton>.Instance.sceneToLoad == HBTagManager.SceneName.elfLevel)
 		{
-			arg = (dictionary2["elves"] as IDictionary);
+			entry = (dictionary2["elves"] as IDictionary);
 		}
 		else if (Singleton<HBMonoDevelopSingleton>.Instance.sceneToLoad == HBTagManager.SceneName.humanLevel)
 		{
-			arg = (dictionary2["humans"] as IDictionary);
+			entry = (dictionary2["humans"] as IDictionary);
 		}
 		else if (Singleton<HBMonoDevelopSingleton>.Instance.sceneToLoad == HBTagManager.SceneName.orcLevel)
 		{
-			arg = (dictionary2["orcs"] as IDictionary);
+			entry = (dictionary2["orcs"] as IDictionary);
 		}
-		string uppercaseWholeString = Singleton<HBMonoDevelopSingleton>.Instance.UppercaseWholeString((string)arg["label"]);
+		string uppercaseWholeString = Singleton<HBMonoDevelopSingleton>.Instance.UppercaseWholeString((string)entry["label"]);
 		if (uppercaseWholeString.Contains("\\N"))
 		{
 			uppercaseWholeString = uppercaseWholeString.Replace("\\N", "\n");
 		}
 		this.script_EasyFont.Text = uppercaseWholeString;
-		this.script_EasyFont.Size = float.Parse((string)arg["size"], CultureInfo.InvariantCulture);
-		this.script_EasyFont.LineSpacing = float.Parse((string)arg["linespacing"], CultureInfo.InvariantCulture);
-		this.script_EasyFont.FontColorTop = Singleton<HBMonoDevelopSingleton>.Instance.ParseColor32((string)arg["colorTop"]);
+		this.script_EasyFont.Size = float.Parse((string)entry["size"], CultureInfo.InvariantCulture);
+		this.script_EasyFont.LineSpacing = float.Parse((string)entry["linespacing"], CultureInfo.InvariantCulture);
+		this.script_EasyFont.FontColorTop = Singleton<HBMonoDevelopSingleton>.Instance.ParseColor32((string)entry["colorTop"]);
 	}
 
 	public enum TextType
