@@ -167,8 +167,7 @@ public class HBGenericPlayerController : MonoBehaviour
 				input_horizontal = Input.GetAxis ("Horizontal");
 				input_vertical = Input.GetAxis ("Vertical");
                 
-				bool combInput = Input.GetKeyDown(KeyCode.Z);
-				if (combInput) {
+				if (Input.GetKeyDown (KeyCode.Z)) {
 					doUsePrimWeapon = true;
 				}
 
@@ -191,7 +190,7 @@ public class HBGenericPlayerController : MonoBehaviour
 			// down for groundedDistance. Ground more than that distance below the centre counts as
 			// airborne, and movement and attacks then stop.
 			grounded = Physics.Raycast (player_transform.position + (player_transform.up * player_collider.center.y), 
-			player_transform.up * -1f, out groundHit, groundedDistance, (int)groundLayers);
+			player_transform.up * -1f, out groundHit, groundedDistance, groundLayers);
 			player_animator.SetBool ("Grounded", grounded);
 		}
 
@@ -255,15 +254,13 @@ public class HBGenericPlayerController : MonoBehaviour
 	/// range -180 to 180. A positive value means the direction is on the right of referenceForward
 	/// around world up.
 	/// </summary>
-	private float AngleBetweenTwoVectors (Vector3 referenceForward, Vector3 anewDirection)
+	private float AngleBetweenTwoVectors (Vector3 referenceForward, Vector3 newDirection)
 	{
 		Vector3 referenceRight = Vector3.Cross (Vector3.up, referenceForward);
-		Vector3 newDirection = anewDirection;
 		//get the angle from reference world forward to a new direction that is clamped to the horizontal plane.
 		float angle = Vector3.Angle (newDirection, referenceForward);
 		float sign = Mathf.Sign (Vector3.Dot (newDirection, referenceRight));
-		float finalAngle = sign * angle;
-		return finalAngle;
+		return sign * angle;
 	}
 
 	private bool IsEligibleTarget (Transform enemy)
@@ -420,9 +417,9 @@ public class HBGenericPlayerController : MonoBehaviour
 		}
 	}
 
-	protected IEnumerator TurnOffCurrentPlayingAnimator(string _tagname, float _delay){
+	protected IEnumerator TurnOffCurrentPlayingAnimator(string _parameterName, float _delay){
 		yield return new WaitForSeconds(_delay);
-		player_animator.SetBool(_tagname, false);
+		player_animator.SetBool(_parameterName, false);
 	}
 
 	private void MovementManagement ()
@@ -572,17 +569,15 @@ public class HBGenericPlayerController : MonoBehaviour
 
 	public bool PlayerIsBlocking ()
 	{
-		bool damagePlayer = false;
+		bool isBlocking = false;
 		if (player_animator.GetBool ("Block")) {
-			damagePlayer = true;
+			isBlocking = true;
 		}
-		return damagePlayer;
+		return isBlocking;
 	}
 
 	public bool IgnoreHit ()
 	{
-		bool disableGetHit = false;
-		disableGetHit = this.disableGetHit;
 		return disableGetHit;
 	}
 
