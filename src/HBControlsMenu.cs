@@ -90,11 +90,11 @@ public class HBControlsMenu : MonoBehaviour
 	{
 		if (sprite_AllSprite.Length > 0)
 		{
-			foreach (tk2dSprite _temp1 in sprite_AllSprite)
+			foreach (tk2dSprite sprite in sprite_AllSprite)
 			{
-				if(_temp1)
+				if(sprite)
 				{
-					_temp1.SetSpriteColorAlpha(_value);
+					sprite.SetSpriteColorAlpha(_value);
 				}
 				
 			}
@@ -102,43 +102,43 @@ public class HBControlsMenu : MonoBehaviour
 		
 		if (clipSprite_AllClipSprite.Length > 0)
 		{
-			foreach (tk2dClippedSprite _temp1 in clipSprite_AllClipSprite)
+			foreach (tk2dClippedSprite clipSprite in clipSprite_AllClipSprite)
 			{
-				if(_temp1)
+				if(clipSprite)
 				{
-				_temp1.SetClipSpriteColorAlpha(_value);
+				clipSprite.SetClipSpriteColorAlpha(_value);
 				}
 			}
 		}
 		
 		if (text_AllFonts.Length > 0)
 		{
-			foreach (EasyFontTextMesh _temp1 in text_AllFonts)
+			foreach (EasyFontTextMesh text in text_AllFonts)
 			{
 				// Unlike sprites, text, material and sliced-sprite entries are not null-checked,
 				// so an empty slot throws.
-				_temp1.SetEasyFontColorAlpha(_value);
-				if(_temp1.EnableOutline)
+				text.SetEasyFontColorAlpha(_value);
+				if(text.EnableOutline)
 				{
-					_temp1.SetEasyFontOutlineColorAlpha(_value);
+					text.SetEasyFontOutlineColorAlpha(_value);
 				}
 			}
 			
 		}
 		if (material_AllMat.Length > 0)
 		{
-			foreach (MeshRenderer _temp1 in material_AllMat)
+			foreach (MeshRenderer meshRenderer in material_AllMat)
 			{
-				_temp1.material.SetMaterialColorAlpha(_value);
+				meshRenderer.material.SetMaterialColorAlpha(_value);
 			}
 		}
 		
 		
 		if (slicedSprite_AllSprite.Length > 0)
 		{
-			foreach (tk2dSlicedSprite _temp1 in slicedSprite_AllSprite)
+			foreach (tk2dSlicedSprite slicedSprite in slicedSprite_AllSprite)
 			{
-				_temp1.SetSlicedSpriteColorAlpha(_value);
+				slicedSprite.SetSlicedSpriteColorAlpha(_value);
 			}
 		}
 		
