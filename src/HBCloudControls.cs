@@ -70,19 +70,19 @@ public class HBCloudControls : MonoBehaviour
 		switch(canMoveTo)
 		{
 			case MoveDirection.MoveUp:
-				Extensions.SetLocalPositionY(transform, transform.localPosition.y-cloudDistance);
+				transform.SetLocalPositionY(transform.localPosition.y-cloudDistance);
 				break;
 				
 			case MoveDirection.MoveDown:
-				Extensions.SetLocalPositionY(transform, transform.localPosition.y+cloudDistance);
+				transform.SetLocalPositionY(transform.localPosition.y+cloudDistance);
 				break;
 				
 			case MoveDirection.MoveLeft:
-				Extensions.SetLocalPositionX(transform, transform.localPosition.x+cloudDistance);
+				transform.SetLocalPositionX(transform.localPosition.x+cloudDistance);
 				break;
 
 			case MoveDirection.MoveRight:
-				Extensions.SetLocalPositionX(transform, transform.localPosition.x-cloudDistance);
+				transform.SetLocalPositionX(transform.localPosition.x-cloudDistance);
 				break;
 		}
 		
@@ -107,23 +107,23 @@ public class HBCloudControls : MonoBehaviour
 		isCloudMoving=false;
 		
 		Hashtable cloudMoveInHash = new Hashtable();
-		Vector3 xx=transform.localPosition;
+		Vector3 swayPosition=transform.localPosition;
 		switch(canMoveTo)
 		{
 			case MoveDirection.MoveUp:
-				xx.y=transform.localPosition.y-8;
+				swayPosition.y=transform.localPosition.y-8;
 				break;
 				
 			case MoveDirection.MoveDown:
-				xx.y=transform.localPosition.y+8;
+				swayPosition.y=transform.localPosition.y+8;
 				break;
 				
 			case MoveDirection.MoveLeft:
-				xx.x=transform.localPosition.x+8;
+				swayPosition.x=transform.localPosition.x+8;
 				break;
 
 			case MoveDirection.MoveRight:
-				xx.x=transform.localPosition.x-8;
+				swayPosition.x=transform.localPosition.x-8;
 				break;
 		}
 		
@@ -133,7 +133,7 @@ public class HBCloudControls : MonoBehaviour
 		// call.
 		cloudAnimSpeed = Random.Range(cloudAnimSpeed,cloudAnimSpeed+0.5f);
 		cloudMoveInHash["name"]=itweenName;
-		cloudMoveInHash["position"] = xx;
+		cloudMoveInHash["position"] = swayPosition;
 		cloudMoveInHash["speed"] = cloudAnimSpeed;
 		cloudMoveInHash["easetype"] = iTween.EaseType.easeOutQuad;
 		cloudMoveInHash["islocal"] = true;
@@ -154,31 +154,31 @@ public class HBCloudControls : MonoBehaviour
 		iTween.Stop(gameObject);
 		isCloudMoving=true;
 		
-		Vector3 originalpos=transform.localPosition;
+		Vector3 hiddenPos=transform.localPosition;
 		
 		
 		switch(canMoveTo)
 		{
 			case MoveDirection.MoveUp:
-				originalpos.y=transform.localPosition.y-cloudDistance*2.5f;
+				hiddenPos.y=transform.localPosition.y-cloudDistance*2.5f;
 				break;
 				
 			case MoveDirection.MoveDown:
-				originalpos.y=transform.localPosition.y+cloudDistance*2.5f;
+				hiddenPos.y=transform.localPosition.y+cloudDistance*2.5f;
 				break;
 				
 			case MoveDirection.MoveLeft:
-				originalpos.x=transform.localPosition.x+cloudDistance*6.5f;
+				hiddenPos.x=transform.localPosition.x+cloudDistance*6.5f;
 				break;
 
 			case MoveDirection.MoveRight:
-				originalpos.x=transform.localPosition.x-cloudDistance*6.5f;
+				hiddenPos.x=transform.localPosition.x-cloudDistance*6.5f;
 				break;
 		}
 		
 		
 		Hashtable cloudMoveInHash = new Hashtable();
-		cloudMoveInHash["position"] = originalpos;
+		cloudMoveInHash["position"] = hiddenPos;
 		cloudMoveInHash["islocal"] = true;
 		cloudMoveInHash["speed"] = moveSpeed*2;
 		cloudMoveInHash["delay"] = moveDelay;
