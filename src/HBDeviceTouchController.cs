@@ -108,23 +108,23 @@ public class HBDeviceTouchController : MonoBehaviour {
 		
 	}
 	
-	void OnButtonDown (tk2dUIItem buttonName) {
+	void OnButtonDown (tk2dUIItem button) {
 		// Buttons are matched by GameObject name, so renaming KeySpace, KeyX or KeyZ in the scene
 		// breaks the mapping.
-		if (buttonName.name == "KeySpace") {
+		if (button.name == "KeySpace") {
 			gameplayUi.playerInControl.GetComponent<HBPlayerIndicator>().SpecialAttackInput();
-		} else if (buttonName.name == "KeyX") { 	
+		} else if (button.name == "KeyX") { 	
 			HBPlayerManager.instance.mainPlayerCharecter.GetComponent<HBGenericPlayerController>().BlockButtonPressed(true);
-		} else if (buttonName.name == "KeyZ") {
+		} else if (button.name == "KeyZ") {
 			HBPlayerManager.instance.mainPlayerCharecter.GetComponent<HBGenericPlayerController>().AttackButtonPressed(true);
 		}
 	}
-	void OnButtonUp (tk2dUIItem buttonName) {
+	void OnButtonUp (tk2dUIItem button) {
 		// KeySpace has no release action.
-		if (buttonName.name == "KeySpace") {
-	 	} else if (buttonName.name == "KeyX") { 	
+		if (button.name == "KeySpace") {
+	 	} else if (button.name == "KeyX") { 	
 			HBPlayerManager.instance.mainPlayerCharecter.GetComponent<HBGenericPlayerController>().BlockButtonPressed(false);
-	 	} else if (buttonName.name == "KeyZ") {
+	 	} else if (button.name == "KeyZ") {
 			HBPlayerManager.instance.mainPlayerCharecter.GetComponent<HBGenericPlayerController>().AttackButtonPressed(false);
 	 	}
 	}

@@ -140,17 +140,17 @@ public class HBMainSelectArmyScreen : MonoBehaviour {
 		fadeParms ["to"] = 1;
 		fadeParms ["speed"] = fadeOutSpeed;
 		fadeParms ["onupdate"] = "FadeAllAlphaColor";
-		float delayers = 0.2f;
+		float delay = 0.2f;
 		foreach(Transform t in characterScoreArray) {
 			if(t.gameObject.activeInHierarchy){
 				countCallbackStart++;
 				Debug.Log("countCallbackStart " + countCallbackStart);
-				fadeParms ["delay"] = delayers;
+				fadeParms ["delay"] = delay;
 				fadeParms ["onupdatetarget"] = t.gameObject;
 				fadeParms ["oncomplete"] = "OnCompleteFadeInTrans";
 				fadeParms ["oncompletetarget"] = gameObject;
 				iTween.ValueTo(t.gameObject,fadeParms);
-				delayers+=0.2f;
+				delay+=0.2f;
 			}
 		}
 		// If no score rows are visible, no callback would ever fire. Faking one completion still
@@ -243,7 +243,7 @@ public class HBMainSelectArmyScreen : MonoBehaviour {
 
 	bool isButtonClicked;
 
-	void OnClickSelectArmyButton(tk2dUIItem buttonname) {
+	void OnClickSelectArmyButton(tk2dUIItem button) {
 		// This blocks a second selection while the first one is animating out. Only ButtonClicked
 		// clears the flag.
 		if (isButtonClicked) {
@@ -251,7 +251,7 @@ public class HBMainSelectArmyScreen : MonoBehaviour {
 		}
 		
 		isButtonClicked = true;
-		switch (buttonname.name) {
+		switch (button.name) {
 		case "Elves":
 			Singleton<HBMonoDevelopSingleton>.Instance.sceneToLoad = HBTagManager.SceneName.elfLevel;
 			HBFlurryManager.Instance.LogEvent("SelectArmy_ElvesBegin",false);
