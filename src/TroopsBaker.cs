@@ -246,9 +246,7 @@ public class TroopsBaker : MonoBehaviour
 		{
 			SkinnedMeshRenderer mr = (SkinnedMeshRenderer) _meshBaker.meshCombiner.targetRenderer;
 			
-			Bounds animationBounds = MeshBakerManager.animationBounds;
-			
-			mr.localBounds = animationBounds;   //For the Skinned Mesh Renderers the boundaries are applied with this 
+			mr.localBounds = MeshBakerManager.animationBounds;   //For the Skinned Mesh Renderers the boundaries are applied with this 
 			mr.enabled=state;
 		}
 	}
