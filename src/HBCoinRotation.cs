@@ -43,7 +43,7 @@ public class HBCoinRotation : MonoBehaviour {
 			if(effects_coinCollect){
 				effects_coinCollect.SetActive(true);
 			}
-			StartCoroutine(FadeInCoin());
+			StartCoroutine(FadeOutCoin());
 			HBScoreManager.instance.ManageScore(HBScoreManager.ScoreType.BonusCoins);
 			if (GetComponent<AudioSource>()) {
 				HBGameplaySoundController.instance.PlayGoldBonusSound(GetComponent<AudioSource>());
@@ -73,7 +73,7 @@ public class HBCoinRotation : MonoBehaviour {
 	/// Alpha drops 0.05 per frame, so a fully opaque coin vanishes in about 20 frames before it is
 	/// deactivated and flagged as collected.
 	/// </summary>
-	IEnumerator FadeInCoin(){
+	IEnumerator FadeOutCoin(){
 		Color renderColor = renderer.material.color;
 		while(renderColor.a > 0.0f){
 			renderColor.a -= 0.05f;
