@@ -32,10 +32,10 @@ public class HBMainScreenTitle : MonoBehaviour {
 		
 	}
 	
-	bool CheckContainedTitle(string loca) {
+	bool CheckContainedTitle(string languageCode) {
 		
 		bool loaded = false;
-		switch (loca.ToUpper()) {
+		switch (languageCode.ToUpper()) {
 		case "EN":
 			loaded = true;
 			break;
