@@ -10,7 +10,6 @@ public class HBUtilities  {
 		Vector3 referenceRight = Vector3.Cross(Vector3.up, referenceForward);
 		float angle = Vector3.Angle(newDirection, referenceForward);
 		float sign = Mathf.Sign(Vector3.Dot (newDirection, referenceRight));
-		float finalAngle = sign * angle;
-		return finalAngle;
+		return sign * angle;
 	}
 }
