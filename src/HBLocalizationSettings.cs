@@ -168,21 +168,21 @@ public class HBLocalizationSettings : MonoBehaviour
 		this.dict_HBLocalizationRoot = Singleton<HBMonoDevelopSingleton>.Instance.HBLocalizationDict;
 		string code = Singleton<HBMonoDevelopSingleton>.Instance.ConvertCodeToWord(this.currentLanguage);
 		this.dict_HBLocalization = (this.dict_HBLocalizationRoot[code] as IDictionary);
-		IDictionary dictionary = this.dict_HBLocalization[this.CurrentTextType()] as IDictionary;
+		IDictionary typeDictionary = this.dict_HBLocalization[this.CurrentTextType()] as IDictionary;
 		IDictionary entry;
 		if (this.textType == HBLocalizationSettings.TextType.Character)
 		{
-			IDictionary dictionary2 = dictionary[this.keycodeId] as IDictionary;
-			entry = (dictionary2[this.charactername] as IDictionary);
+			IDictionary keyDictionary = typeDictionary[this.keycodeId] as IDictionary;
+			entry = (keyDictionary[this.charactername] as IDictionary);
 			// The "herohasjoined" entry is chosen by the loaded scene instead of charactername.
 			if (this.keycodeId == "herohasjoined")
 			{
-				entry = (dictionary2[this.GetCharacterAsCurrentLevel()] as IDictionary);
+				entry = (keyDictionary[this.GetCharacterAsCurrentLevel()] as IDictionary);
 			}
 		}
 		else
 		{
-			entry = (dictionary[this.keycodeId] as IDictionary);
+			entry = (typeDictionary[this.keycodeId] as IDictionary);
 		}
 		string uppercaseWholeString = Singleton<HBMonoDevelopSingleton>.Instance.UppercaseWholeString((string)entry["label"]);
 		// The data stores line breaks as a literal backslash-N; uppercasing may have turned a
@@ -283,24 +283,24 @@ public class HBLocalizationSettings : MonoBehaviour
 	{
 		IDictionary dictionary = Singleton<HBMonoDevelopSingleton>.Instance.HBLocalizationDict;
 		dictionary = (dictionary[Singleton<HBMonoDevelopSingleton>.Instance.ConvertCodeToWord(Singleton<HBMonoDevelopSingleton>.Instance.currentLanguage)] as IDictionary);
-		IDictionary dictionary2 = dictionary["character"] as IDictionary;
-		IDictionary dictionary3 = dictionary2["gameStartDescription"] as IDictionary;
-		IDictionary entry = dictionary3["dwarves"] as IDictionary;
+		IDictionary characterDictionary = dictionary["character"] as IDictionary;
+		IDictionary gameStartDictionary = characterDictionary["gameStartDescription"] as IDictionary;
+		IDictionary entry = gameStartDictionary["dwarves"] as IDictionary;
 		if (Singleton<HBMonoDevelopSingleton>.Instance.sceneToLoad == HBTagManager.SceneName.dwarfLevel)
 		{
-			entry = (dictionary3["dwarves"] as IDictionary);
+			entry = (gameStartDictionary["dwarves"] as IDictionary);
 		}
 		else if (Singleton<HBMonoDevelopSingleton>.Instance.sceneToLoad == HBTagManager.SceneName.elfLevel)
 		{
-			entry = (dictionary3["elves"] as IDictionary);
+			entry = (gameStartDictionary["elves"] as IDictionary);
 		}
 		else if (Singleton<HBMonoDevelopSingleton>.Instance.sceneToLoad == HBTagManager.SceneName.humanLevel)
 		{
-			entry = (dictionary3["humans"] as IDictionary);
+			entry = (gameStartDictionary["humans"] as IDictionary);
 		}
 		else if (Singleton<HBMonoDevelopSingleton>.Instance.sceneToLoad == HBTagManager.SceneName.orcLevel)
 		{
-			entry = (dictionary3["orcs"] as IDictionary);
+			entry = (gameStartDictionary["orcs"] as IDictionary);
 		}
 		string uppercaseWholeString = Singleton<HBMonoDevelopSingleton>.Instance.UppercaseWholeString((string)entry["label"]);
 		if (uppercaseWholeString.Contains("\\N"))
@@ -321,23 +321,23 @@ public class HBLocalizationSettings : MonoBehaviour
 		IDictionary dictionary = Singleton<HBMonoDevelopSingleton>.Instance.HBLocalizationDict;
 		dictionary = (dictionary[Singleton<HBMonoDevelopSingleton>.Instance.ConvertCodeToWord(Singleton<HBMonoDevelopSingleton>.Instance.currentLanguage)] as IDictionary);
 		IDictionary characterDictionary = dictionary["character"] as IDictionary;
-		IDictionary dictionary2 = characterDictionary["missionDescription"] as IDictionary;
-		IDictionary entry = dictionary2["dwarves"] as IDictionary;
+		IDictionary missionDictionary = characterDictionary["missionDescription"] as IDictionary;
+		IDictionary entry = missionDictionary["dwarves"] as IDictionary;
 		if (Singleton<HBMonoDevelopSingleton>.Instance.sceneToLoad == HBTagManager.SceneName.dwarfLevel)
 		{
-			entry = (dictionary2["dwarves"] as IDictionary);
+			entry = (missionDictionary["dwarves"] as IDictionary);
 		}
 		else if (Singleton<HBMonoDevelopSingleton>.Instance.sceneToLoad == HBTagManager.SceneName.elfLevel)
 		{
-			entry = (dictionary2["elves"] as IDictionary);
+			entry = (missionDictionary["elves"] as IDictionary);
 		}
 		else if (Singleton<HBMonoDevelopSingleton>.Instance.sceneToLoad == HBTagManager.SceneName.humanLevel)
 		{
-			entry = (dictionary2["humans"] as IDictionary);
+			entry = (missionDictionary["humans"] as IDictionary);
 		}
 		else if (Singleton<HBMonoDevelopSingleton>.Instance.sceneToLoad == HBTagManager.SceneName.orcLevel)
 		{
-			entry = (dictionary2["orcs"] as IDictionary);
+			entry = (missionDictionary["orcs"] as IDictionary);
 		}
 		string uppercaseWholeString = Singleton<HBMonoDevelopSingleton>.Instance.UppercaseWholeString((string)entry["label"]);
 		if (uppercaseWholeString.Contains("\\N"))
