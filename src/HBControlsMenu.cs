@@ -61,29 +61,29 @@ public class HBControlsMenu : MonoBehaviour
 
 	void FadeIn()
 	{
-		Hashtable cloudMoveInHash = new Hashtable();
-		cloudMoveInHash["from"] = 0;
-		cloudMoveInHash["to"] = 1;
-		cloudMoveInHash["speed"] = 2.5;
+		Hashtable fadeInHash = new Hashtable();
+		fadeInHash["from"] = 0;
+		fadeInHash["to"] = 1;
+		fadeInHash["speed"] = 2.5;
 		// iTween calls FadeAllAlphaColor with each value from 0 to 1.
-		cloudMoveInHash["onupdate"] = "FadeAllAlphaColor";
-		cloudMoveInHash["onupdatetarget"] = gameObject;
+		fadeInHash["onupdate"] = "FadeAllAlphaColor";
+		fadeInHash["onupdatetarget"] = gameObject;
 		
 		
-		iTween.ValueTo(gameObject, cloudMoveInHash);
+		iTween.ValueTo(gameObject, fadeInHash);
 	}
 	
 	void FadeOut()
 	{
-		Hashtable cloudMoveInHash = new Hashtable();
-		cloudMoveInHash["from"] = 1;
-		cloudMoveInHash["to"] = 0;
-		cloudMoveInHash["speed"] = 2.5;
-		cloudMoveInHash["onupdate"] = "FadeAllAlphaColor";
-		cloudMoveInHash["onupdatetarget"] = gameObject;
+		Hashtable fadeOutHash = new Hashtable();
+		fadeOutHash["from"] = 1;
+		fadeOutHash["to"] = 0;
+		fadeOutHash["speed"] = 2.5;
+		fadeOutHash["onupdate"] = "FadeAllAlphaColor";
+		fadeOutHash["onupdatetarget"] = gameObject;
 		
 		
-		iTween.ValueTo(gameObject, cloudMoveInHash);
+		iTween.ValueTo(gameObject, fadeOutHash);
 	}
 
 	void FadeAllAlphaColor(float _value)
