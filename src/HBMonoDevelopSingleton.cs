@@ -428,14 +428,14 @@ public class HBMonoDevelopSingleton : Singleton<HBMonoDevelopSingleton>
 	/// A true argument picks the victory share text; false picks the final-score text. The returned
 	/// text still contains placeholders, such as "[SCORE]", for the caller to fill in.
 	/// </summary>
-	public string GetLocalizationForShareScore(bool scoreType)
+	public string GetLocalizationForShareScore(bool isVictoryShare)
 	{
 		IDictionary localizationRootDict=HBLocalizationDict;
 		string language=Singleton<HBMonoDevelopSingleton>.Instance.ConvertCodeToWord(currentLanguage);
 		IDictionary langDataDict=localizationRootDict[language] as IDictionary;
 		IDictionary ScoreSectionDataDict=langDataDict["scoresharesection"] as IDictionary;
 		IDictionary scoreDataDict=null;
-		if(scoreType)
+		if(isVictoryShare)
 		{
 			scoreDataDict=ScoreSectionDataDict["victoryscoreshare"] as IDictionary;
 		}
